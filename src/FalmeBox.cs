@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public class FalmeBox : MonoBehaviour
+    {
+        public int fireDamage = 0;
+    }
+}

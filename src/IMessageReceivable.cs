@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public interface IMessageReceivable
+    {
+        void ReceiveMessage(int value);
+    }
+}

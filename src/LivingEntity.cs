@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public class LivingEntity : Entity
+    {
+        public LivingEntity()
+        {
+        }
+
+        void Awake()
+        {
+
+        }
+
+    }
+}
