@@ -455,7 +455,8 @@ namespace EllaLor
     {
         campaign,
         arena,
-        decoration
+        decoration,
+        fighting
     }
 
     public enum CameraAngleType

@@ -116,7 +116,7 @@ namespace EllaLor
                 }
             }
 
-            if(triggerType == ProjectileTriggerType.unitAndTower)
+            if(triggerType == ProjectileTriggerType.entity)
             {
                 if(other.gameObject.layer == LayerMask.NameToLayer("Unit"))
                 {

@@ -5,11 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using Amazon;
-using Amazon.CognitoSync.SyncManager;
-using Amazon.CognitoIdentity;
-using Amazon.CognitoIdentity.Model;
-using Amazon.Lambda.Model;
 using Newtonsoft.Json;
 
 namespace EllaLor
@@ -458,7 +453,7 @@ namespace EllaLor
 					UnitThinker unitThinker = um.TrySpawnPlayerUnit(true, ud, playerUnitMapNodeObjectPropertyList[i].mapNode, playerUnitMapNodeObjectPropertyList[i].op.direction);
 					unitThinker.unitHealth.SetAnimationTrigger("sit", false, 1f);
 					unitThinker.unitHealth.animator.speed = UnityEngine.Random.Range(0.8f, 1.2f);
-					unitThinker.unitHealth.healthUI.SetLifeActive(false);
+					unitThinker.unitHealth.healthUI.SetLifeSliderActive(false);
 					unitThinker.unitHealth.healthUI.SetCapacityActive(false);
 					playerUnitMessage.Add(MakeLobbyUnitMessage(unitThinker));
 					playerUnit.Add(unitThinker);
@@ -472,7 +467,7 @@ namespace EllaLor
 				UnitThinker unitThinker = um.TrySpawnPlayerUnit(false, ud, npcMapNodeObjectPropertyList[i].mapNode, npcMapNodeObjectPropertyList[i].op.direction);
 				unitThinker.unitHealth.SetAnimationTrigger("sit", false, 1f);
 				unitThinker.unitHealth.animator.speed = UnityEngine.Random.Range(0.8f, 1.2f);
-				unitThinker.unitHealth.healthUI.SetLifeActive(false);
+				unitThinker.unitHealth.healthUI.SetLifeSliderActive(false);
 				npc.Add(unitThinker);
 			}
 		}

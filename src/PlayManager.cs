@@ -324,7 +324,7 @@ namespace EllaLor
 
             // Set Camera
             cc.isCutScene = false;
-            cc.SetCameraAngle(sm.currentRoomData.roomSizeHeight < sm.currentRoomData.roomSizeWidth ? CameraAngleType.landscape : CameraAngleType.portrait);
+            cc.SetCameraAngle(sm.currentRoomData.roomSizeHeight < sm.currentRoomData.roomSizeWidth ? CameraAngleType.horizontal : CameraAngleType.vertical);
 
             // Process Nexus, Spawner, Copy markers from RoomData
             sm.ProcessRoomRender(stageData, sm.currentRoomData);
@@ -559,7 +559,7 @@ namespace EllaLor
 
             // Set Camera
             cc.isCutScene = false;
-            cc.SetCameraAngle(sm.currentRoomData.roomSizeHeight < sm.currentRoomData.roomSizeWidth ? CameraAngleType.landscape : CameraAngleType.portrait);
+            cc.SetCameraAngle(sm.currentRoomData.roomSizeHeight < sm.currentRoomData.roomSizeWidth ? CameraAngleType.horizontal : CameraAngleType.vertical);
 
             // Process Nexus, Spawner, Copy markers from RoomData
             sm.ProcessRoomRender(stageData, sm.currentRoomData);

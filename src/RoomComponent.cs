@@ -4,12 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using SYNONEX;
 using TMPro;
-using Doozy.Engine;
-using Doozy.Engine.UI;
-using BayatGames.SaveGameFree;
-using FormulaBase;
 using Facebook.Unity;
-using DigitalRuby.LightningBolt;
 
 namespace EllaLor
 {

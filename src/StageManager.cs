@@ -175,10 +175,10 @@ namespace EllaLor {
                 int x = prng.Next(0, roomData.w);
                 int y = prng.Next(0, roomData.h);
 
-                if (roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_1_2_ACTIVATE &&
-                    roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_3_4_ACTIVATE &&
-                    roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_7_8_ACTIVATE &&
-                    roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.BRIDGE_ACTIVATE) {
+                if ((SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_1_2_ACTIVATE &&
+                    (SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_3_4_ACTIVATE &&
+                    (SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_7_8_ACTIVATE &&
+                    (SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.BRIDGE_ACTIVATE) {
                     continue;
                 }
 
@@ -244,8 +244,8 @@ namespace EllaLor {
                 int x = prng.Next(0, roomData.w);
                 int y = prng.Next(0, roomData.h);
 
-                if (roomData.metaNode[x, y].terrainType != Terrain.SQUARE_1_2_ACTIVATE &&
-                    roomData.metaNode[x, y].terrainType != Terrain.SQUARE_3_4_ACTIVATE) {
+                if ((Terrain)roomData.metaNode[x, y].terrainType != Terrain.SQUARE_1_2_ACTIVATE &&
+                    (Terrain)roomData.metaNode[x, y].terrainType != Terrain.SQUARE_3_4_ACTIVATE) {
                     continue;
                 }
 
@@ -272,22 +272,22 @@ namespace EllaLor {
                     objectProperty.isObstacle = thingData.isObstacle;
 
                     if (thingId.Equals("thing_flower")) {
-                        objectProperty.direction = SYNONEX.Direction.random;
+                        objectProperty.direction = Direction.random;
                     } else if (thingData.thingType == ThingType.grass) {
                         if (thingId.Equals("thing_grass")) {
                             objectProperty.objectId = "thing_grass_" + stageData.theme.ToString();
                         }
-                        objectProperty.direction = SYNONEX.Direction.random;
+                        objectProperty.direction = Direction.random;
                     } else if (thingData.thingType == ThingType.tree) {
                         if (thingId.Equals("thing_tree")) {
                             objectProperty.objectId = "thing_tree_" + stageData.theme.ToString();
                         }
-                        objectProperty.direction = SYNONEX.Direction.random;
+                        objectProperty.direction = Direction.random;
                         objectProperty.contents = "lumber";
                         objectProperty.life = -1;
                         objectProperty.exp = stageData.level;
                     } else if (thingData.thingType == ThingType.rock) {
-                        objectProperty.direction = SYNONEX.Direction.random;
+                        objectProperty.direction = Direction.random;
                         if (thingId.Equals("thing_rock_stone")) {
                             objectProperty.contents = "ore_stone";
                         } else if (thingId.Equals("thing_rock_copper")) {

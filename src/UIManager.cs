@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using ApiData;
 using SYNONEX;
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

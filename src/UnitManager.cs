@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using SimpleJSON;
 using UnityEngine.UI;
 using TMPro;
 using SYNONEX;
@@ -1811,7 +1810,7 @@ namespace EllaLor
                 myTeam = Camp.camp_b;
                 enemyMask = Camp.camp_a;
             }
-            else if (brain.initialUnitTendency == UnitTendency.guardian)
+            else if (brain.initialUnitTendency == UnitTendency.defensive)
             {
                 myTeam = Camp.camp_c;
                 enemyMask = Camp.none;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
 using Pathfinding;
 
 namespace Pathfinding

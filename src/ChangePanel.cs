@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public class ChangePanel : MonoBehaviour
+    {
+        public void CloseChangePanel()
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public class PackageResultPanel : MonoBehaviour
+    {
+        private LobbyManager _lm;
+        public LobbyManager lm
+        {
+            get
+            {
+                if (_lm == null)
+                {
+                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
+                }
+                return _lm;
+            }
+        }
+
+        public void ClosePackageResultPanel()
+        {
+            gameObject.SetActive(false);
+            lm.lobbySceneState = LobbySceneState.shop;
+        }
+    }
+}

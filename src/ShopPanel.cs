@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace EllaLor
+{
+    public class ShopPanel : MonoBehaviour
+    {
+        private LobbyManager _lm;
+        public LobbyManager lm
+        {
+            get
+            {
+                if (_lm == null)
+                {
+                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
+                }
+                return _lm;
+            }
+        }
+
+        [Header("Sub Panels")]
+        public PackageResultPanel panel_packageresult;
+
+        [Header("Buy Result")]
+        public GameObject panel_buyresult;
+
+        public void CloseShopPanel()
+        {
+            gameObject.SetActive(false);
+            lm.lobbySceneState = LobbySceneState.root;
+        }
+
+        public void CloseBuyResultPanel()
+        {
+            panel_buyresult.SetActive(false);
+            lm.lobbySceneState = LobbySceneState.shop;
+        }
+    }
+}
