@@ -15,6 +15,10 @@ namespace EllaLor
         public string ArenaGrade;       // an ArenaGrade name, null before the first arena match
         public int ArenaPoint;
         public string LastPlayCampaign;
+        public int LastPlayStage;       // the stage of LastPlayCampaign the player plays next
+        public int Coin;
+        public int PurpleGem;
+        public int OrangeGem;
         public int DeckIndex;
         public List<List<DDBFormation>> Formations;     // decks of slots
     }
@@ -74,6 +78,17 @@ namespace EllaLor
         public string UnitId;           // the unit that wears it, if any
     }
 
+    // A transaction the server opened for the player (TransactionType name and the JSON message it came with).
+    [Serializable]
+    public class DDBTransaction
+    {
+        public string TransactionId;
+        public string PlayerId;
+        public string TransactionType;
+        public string Message;
+        public string CreationDateTime;
+    }
+
     // Records that the game passes on without reading them.
 
     [Serializable]
@@ -83,11 +98,6 @@ namespace EllaLor
 
     [Serializable]
     public class DDBLogSet
-    {
-    }
-
-    [Serializable]
-    public class DDBTransaction
     {
     }
 }
