@@ -1,9 +1,11 @@
+using System.Collections;
 using UnityEngine;
 
 namespace EllaLor
 {
     /// <summary>
     /// The battle and lobby view: zoom, projection, angle, the room it is kept in, and the unit it follows.
+    /// The controller is the point on the ground the view looks at; mainCamera sits behind and above it.
     /// </summary>
     public class CameraController : MonoBehaviour
     {
@@ -14,6 +16,11 @@ namespace EllaLor
         public bool isCutScene;
         public UnitMovement targetUnitMovement;
         public MapNode followCameraMapNode;
+        public float followSpeed = 5f;
+
+        [Header("Angle")]
+        public float pitch = 40f;
+        public float distance = 20f;
 
         [Header("Bounds")]
         public RoomModel roomData;
@@ -36,19 +43,46 @@ namespace EllaLor
             this.roomData = roomData;
         }
 
+        /// <summary>
+        /// The view looks down along a diagonal of the room: a tall room (vertical) one way, a wide one (horizontal) the other.
+        /// </summary>
         public void SetCameraAngle(CameraAngleType cameraAngleType)
         {
-            throw new System.NotImplementedException("issue 6");
+            transform.rotation = Quaternion.Euler(0f, cameraAngleType == CameraAngleType.vertical ? -45f : 45f, 0f);
+            mainCamera.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
+            mainCamera.transform.localPosition = mainCamera.transform.localRotation * new Vector3(0f, 0f, -distance);
         }
 
+        /// <summary>
+        /// Looks at the centre of the cell of the current room.
+        /// </summary>
         public void SetCameraPosition(MapNode mapNode)
         {
-            throw new System.NotImplementedException("issue 6");
+            transform.position = roomData.topLeft + new Vector3(mapNode.x + 0.5f, 0f, -mapNode.y - 0.5f);
         }
 
+        /// <summary>
+        /// Keeps the point looked at inside the room.
+        /// </summary>
         public void AdjustCameraBound()
         {
-            throw new System.NotImplementedException("issue 6");
+            Vector3 position = transform.position;
+            position.x = Mathf.Clamp(position.x, roomData.x, roomData.x + roomData.w);
+            position.z = Mathf.Clamp(position.z, roomData.y, roomData.y + roomData.h);
+            transform.position = position;
+        }
+
+        private void LateUpdate()
+        {
+            if (!isFollowCamera || isCutScene || targetUnitMovement == null || !targetUnitMovement.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            Vector3 target = targetUnitMovement.transform.position;
+            target.y = 0f;
+            transform.position = Vector3.Lerp(transform.position, target, Mathf.Clamp01(followSpeed * Time.deltaTime));
+            followCameraMapNode = targetUnitMovement.mapNode;
+            AdjustCameraBound();
         }
 
         /// <summary>
@@ -56,7 +90,20 @@ namespace EllaLor
         /// </summary>
         public void StageClear(Vector3 position, float duration)
         {
-            throw new System.NotImplementedException("issue 6");
+            isCutScene = true;
+            StopAllCoroutines();
+            StartCoroutine(MoveToHelper(new Vector3(position.x, 0f, position.z), duration));
+        }
+
+        private IEnumerator MoveToHelper(Vector3 position, float duration)
+        {
+            Vector3 start = transform.position;
+            for (float t = 0f; t < duration; t += Time.deltaTime)
+            {
+                transform.position = Vector3.Lerp(start, position, t / duration);
+                yield return null;
+            }
+            transform.position = position;
         }
     }
 }

@@ -8,9 +8,12 @@ namespace EllaLor
     /// </summary>
     public class ChestComponent : ThingComponent
     {
+        /// <summary>
+        /// Opening the chest puts what it holds on its cell, where the opener gathers it; an opened chest is empty.
+        /// </summary>
         public void InteractChest()
         {
-            throw new System.NotImplementedException("issue 6");
+            ThingHelper.DropContents(this);
         }
     }
 }

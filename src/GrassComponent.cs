@@ -10,9 +10,18 @@ namespace EllaLor
             this.Init(roomData, mapNode, thingOp);
         }
 
+        /// <summary>
+        /// An attack on the grass's cell cuts it away.
+        /// </summary>
         public void CutGrass()
         {
-            throw new System.NotImplementedException("issue 6");
+            if (thingOp.isDestroyed)
+            {
+                return;
+            }
+            thingOp.isDestroyed = true;
+            roomData.UpdateStandStatus(mapNode);
+            StartCoroutine(ThingHelper.RemoveAfter(this, 0f));
         }
     }
 }

@@ -11,19 +11,26 @@ namespace EllaLor
         }
 
         /// <summary>
-        /// A kick (UnitHealth.KickAttackAction).
+        /// A kick (UnitHealth.KickAttackAction) breaks the pot.
         /// </summary>
         public void TakeDamage(int damage)
         {
-            throw new System.NotImplementedException("issue 6");
+            BreakePot();
         }
 
         /// <summary>
-        /// An attack or spell on the pot's cell (UnitManager.AttackThingOnGrids).
+        /// An attack or spell on the pot's cell (UnitManager.AttackThingOnGrids): the pot breaks, leaves what it held and frees its cell.
         /// </summary>
         public void BreakePot()
         {
-            throw new System.NotImplementedException("issue 6");
+            if (thingOp.isDestroyed)
+            {
+                return;
+            }
+            thingOp.isDestroyed = true;
+            roomData.UpdateStandStatus(mapNode);
+            ThingHelper.DropContents(this);
+            StartCoroutine(ThingHelper.RemoveAfter(this, 0f));
         }
     }
 }

@@ -10,9 +10,12 @@ namespace EllaLor
             this.Init(roomData, mapNode, thingOp);
         }
 
+        /// <summary>
+        /// A prayer at the shrine gives its offering (its contents) once, as a field item on its cell.
+        /// </summary>
         public void InteractShrine()
         {
-            throw new System.NotImplementedException("issue 6");
+            ThingHelper.DropContents(this);
         }
     }
 }

@@ -6,6 +6,8 @@ namespace EllaLor
     public class TreeComponent : ThingComponent
     {
         public RoomComponent roomComponent;
+        public int startingLife = 20;       // a thingOp.life of -1 is full life
+        public float fallDuration = 1f;
 
         /// <summary>
         /// roomComponent receives OnTreeFall when the tree falls.
@@ -16,9 +18,29 @@ namespace EllaLor
             this.roomComponent = roomComponent;
         }
 
+        /// <summary>
+        /// Work damage (an axe); at no life left the tree falls the way it was hit, leaves its lumber and frees its cell.
+        /// </summary>
         public void TakeDamage(int damage, Direction direction, UnitThinker from)
         {
-            throw new System.NotImplementedException("issue 6");
+            if (thingOp.isDestroyed)
+            {
+                return;
+            }
+            int life = (thingOp.life == -1 ? startingLife : thingOp.life) - damage;
+            thingOp.life = Mathf.Max(life, 0);
+            if (life > 0)
+            {
+                return;
+            }
+
+            thingOp.isDestroyed = true;
+            roomData.UpdateStandStatus(mapNode);
+            SetDirection(direction);
+            transform.rotation = transform.rotation * Quaternion.Euler(90f, 0f, 0f);
+            ThingHelper.DropContents(this);
+            StartCoroutine(ThingHelper.RemoveAfter(this, fallDuration));
+            roomComponent.OnTreeFall(this);
         }
     }
 }
