@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class ArenaPanel : MonoBehaviour
+    public class ArenaPanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         [Header("Sub Panels")]
         public ArenaResultPanel panel_arenaresult;
         public ArenaPlayerPanel panel_arenaplayer;

@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class ChestPanel : MonoBehaviour
+    public class ChestPanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         [Header("Sub Panels")]
         public RewardChestInfoPanel panel_rewardchestinfo;
         public ChestResultPanel panel_chestresult;

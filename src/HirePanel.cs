@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class HirePanel : MonoBehaviour
+    public class HirePanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         public void CloseHirePanel()
         {
             gameObject.SetActive(false);

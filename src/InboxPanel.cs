@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class InboxPanel : MonoBehaviour
+    public class InboxPanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         [Header("Sub Panels")]
         public ChestResultPanel panel_inboxresult;
 

@@ -3,21 +3,8 @@ using UnityEngine;
 namespace EllaLor
 {
     // The lobby's stage info panel (lum.panel_stageinfo).
-    public class LobbyStageInfoPanel : MonoBehaviour
+    public class LobbyStageInfoPanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         [Header("Stage")]
         public StageModel stageData;
         public RoomModel roomData;

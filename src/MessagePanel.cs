@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class MessagePanel : MonoBehaviour
+    public class MessagePanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         public void CloseMessagePanel()
         {
             gameObject.SetActive(false);

@@ -2,21 +2,8 @@ using UnityEngine;
 
 namespace EllaLor
 {
-    public class PackageResultPanel : MonoBehaviour
+    public class PackageResultPanel : LobbyPanel
     {
-        private LobbyManager _lm;
-        public LobbyManager lm
-        {
-            get
-            {
-                if (_lm == null)
-                {
-                    _lm = GameObject.FindGameObjectWithTag("LobbyManager").GetComponent<LobbyManager>();
-                }
-                return _lm;
-            }
-        }
-
         public void ClosePackageResultPanel()
         {
             gameObject.SetActive(false);

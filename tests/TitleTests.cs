@@ -9,7 +9,7 @@ using Xunit;
 public class TitleTests
 {
     // A fresh Main scene; keepData starts on the records of the previous run.
-    private static void StartTitle(bool keepData = false)
+    internal static void StartTitle(bool keepData = false)
     {
         Engine.Reset();
         if (!keepData)
@@ -22,7 +22,7 @@ public class TitleTests
         Engine.Run(TypedConsole.settleSeconds);
     }
 
-    private static void Type(params string[] lines)
+    internal static void Type(params string[] lines)
     {
         foreach (string line in lines)
         {
