@@ -88,6 +88,7 @@ namespace EllaLor
             uim.tag = "UIManager";
             uim.canvasHudPrefab = Prefab<CanvasHud>("CanvasHud");
             uim.playSpellDock = Child<PlaySpellDock>(uim, "playSpellDock");
+            uim.playSpellDock.spellButtonPrefab = Prefab<Button>("button_spell");
             uim.dockPanel = Child<PlayDockPanel>(uim, "panel_dock");
             uim.dockPanel.listItemWrapperPrefab = Prefab<PlayDockListItemWrapper>("listitem_dock", delegate (PlayDockListItemWrapper wrapper)
             {

@@ -142,6 +142,7 @@ namespace EllaLor
 
 			button_start.onClick.AddListener (delegate {
 				string lastPlayCampaign = PlayerManager.Instance.playerData.LastPlayCampaign;
+				GameManager.Instance.SetCampaign(RepositoryManager.Instance.GetCampaign(lastPlayCampaign));
 				mm.LoadLobbyScene();
 			});
             

@@ -7,8 +7,22 @@ namespace EllaLor
     // A dock card with the unit's spell button and its cool time, the revive button and the label
     public class PlayDockListItemWrapper : MonoBehaviour
     {
+        private UIManager _uim;
+        public UIManager uim
+        {
+            get
+            {
+                if (_uim == null)
+                {
+                    _uim = GameObject.FindGameObjectWithTag("UIManager").GetComponent<UIManager>();
+                }
+                return _uim;
+            }
+        }
+
         public PlayDockListItem listItem;
 
+        public Button button_select;
         public Button button_spell;
         public Button button_revive;
         public GameObject label;
@@ -26,8 +40,16 @@ namespace EllaLor
             this.unitId = unitId;
             listItem.Init(unitId, slotIndex);
 
-            SpellModel spellData = GetSpellData(unitId);
-            coolTimeMax = spellData != null ? spellData.coolTime : 0f;
+            // The card's buttons, named after its slot: select the unit, cast its spell, revive it
+            button_select.name = "button_select_" + slotIndex;
+            button_spell.name = "button_spell_" + slotIndex;
+            button_revive.name = "button_revive_" + slotIndex;
+            button_select.onClick.AddListener(delegate { uim.dockPanel.SelectDockListItem(listItem); });
+            button_spell.onClick.AddListener(delegate { CastSpell(GetSpellId(unitId)); });
+            button_revive.onClick.AddListener(delegate { CastSpell(SpellType.spell_revive.ToString()); });
+
+            string spellId = GetSpellId(unitId);
+            coolTimeMax = spellId != null ? RepositoryManager.Instance.GetSpellData(spellId).coolTime : 0f;
             coolTimeCurrent = coolTimeMax;
             isCoolReady = true;
             image_cooltime.fillAmount = 0f;
@@ -38,24 +60,25 @@ namespace EllaLor
             SetLabelActive(true);
         }
 
-        // The unit's spell, as PlayManager's auto spell reads it: its weapon's spell option, the potion when it has no weapon and no tool
-        private SpellModel GetSpellData(string unitId)
+        // The unit's spell: its weapon's spell option (as PlayManager's auto spell reads it), else its tool's, the potion when it has neither
+        public static string GetSpellId(string unitId)
         {
             List<UnitItem> unitItems = PlayerManager.Instance.GetUnitItems(true, unitId);
-            UnitItem weaponItem = unitItems[UnitEquipment.weaponSlotIndex];
-            if (weaponItem != null)
+            foreach (UnitItem unitItem in new UnitItem[] { unitItems[UnitEquipment.weaponSlotIndex], unitItems[UnitEquipment.toolSlotIndex] })
             {
-                WeaponModel weaponData = (WeaponModel)RepositoryManager.Instance.GetItemData(weaponItem.itemId);
-                if (weaponData.spellOption != null)
+                if (unitItem != null)
                 {
-                    return RepositoryManager.Instance.GetSpellData(weaponData.spellOption.optionId);
+                    EquipmentModel equipmentData = (EquipmentModel)RepositoryManager.Instance.GetItemData(unitItem.itemId);
+                    return equipmentData.spellOption != null ? equipmentData.spellOption.optionId : null;
                 }
             }
-            else if (unitItems[UnitEquipment.toolSlotIndex] == null)
-            {
-                return RepositoryManager.Instance.GetSpellData(SpellType.spell_potion.ToString());
-            }
-            return null;
+            return SpellType.spell_potion.ToString();
+        }
+
+        private void CastSpell(string spellId)
+        {
+            uim.dockPanel.SelectDockListItem(listItem);
+            uim.playSpellDock.CastSpell(spellId);
         }
 
         private void Update()
@@ -68,9 +91,10 @@ namespace EllaLor
             image_cooltime.fillAmount = coolTimeMax > 0f ? 1f - coolTimeCurrent / coolTimeMax : 0f;
         }
 
+        // A unit whose items give no spell has no spell button
         public void SetSpellActive(bool active)
         {
-            button_spell.gameObject.SetActive(active);
+            button_spell.gameObject.SetActive(active && GetSpellId(unitId) != null);
         }
 
         public void SetReviveButtonActive(bool active)

@@ -1661,6 +1661,9 @@ namespace EllaLor
 
         public void LoadLobbyScene()
         {
+            // Leaving a finished battle: the lobby opens its result
+            CampaignManager.Instance.showCampaignResult = playSceneState == PlaySceneState.stageresult && GameManager.Instance.playType == PlayType.campaign;
+            ArenaManager.Instance.showArenaResult = playSceneState == PlaySceneState.stageresult && GameManager.Instance.playType == PlayType.arena;
             uim.sceneTransition.OpenSceneTransition(GameManager.Instance.LoadLobbyScene);
         }
     }

@@ -32,6 +32,12 @@ namespace EllaLor
             lc_stagename.UpdateFontType();
         }
 
+        public void OpenStageInfo()
+        {
+            gameObject.SetActive(true);
+            pm.playSceneState = PlaySceneState.stageinfo;
+        }
+
         public void CloseStageInfo()
         {
             gameObject.SetActive(false);

@@ -99,9 +99,10 @@ namespace EllaLor
             text_unitcount.text = um.playerUnitComponents.Count.ToString();
         }
 
-        // A newly loaded stage: its name, the stage info, its goals, and no manual clear button yet
+        // A newly loaded stage: its name, the stage info, its goals, no result and no manual clear button yet
         public void LoadStage(StageModel stageData, RoomModel roomData)
         {
+            panel_stageresult.CloseStageResultPanel();
             text_stagename.text = LanguageManager.Instance.GetTranslate(stageData.stageName);
             lc_stagename.UpdateFontSize();
             lc_stagename.UpdateFontType();

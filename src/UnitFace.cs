@@ -70,6 +70,10 @@ namespace EllaLor
 
         private void SetColor(List<Renderer> renderers, string colorKey)
         {
+            if (renderers.Count == 0)
+            {
+                return;
+            }
             Color color = RepositoryManager.Instance.GetColor(colorKey);
             foreach (Renderer r in renderers)
             {
