@@ -12,8 +12,6 @@ namespace EllaLor
     {
         public float rate_attack;
         public float rate_magic;
-        public bool isPeriodicalThinkActive;
-        public Coroutine periodicalThinkCoroutine;
 
         [Header("Attack")]
         public Rigidbody arrowPrefab;
@@ -31,21 +29,7 @@ namespace EllaLor
             this.TakeDamage(damage, from, fromCamp);
         }
 
-        public void SetPeriodicalThinkActive(bool value)
-        {
-            isPeriodicalThinkActive = value;
-            if (periodicalThinkCoroutine != null)
-            {
-                StopCoroutine(periodicalThinkCoroutine);
-                periodicalThinkCoroutine = null;
-            }
-            if (value)
-            {
-                periodicalThinkCoroutine = StartCoroutine(PeriodicalThink());
-            }
-        }
-
-        private IEnumerator PeriodicalThink()
+        protected override IEnumerator PeriodicalThink()
         {
             while (!dead)
             {

@@ -23,19 +23,10 @@ namespace EllaLor
         /// </summary>
         public void TakeDamage(int damage, UnitThinker from)
         {
-            if (thingOp.isDestroyed)
+            if (!ThingHelper.TakeWorkDamage(this, damage, startingLife))
             {
                 return;
             }
-            int life = (thingOp.life == -1 ? startingLife : thingOp.life) - damage;
-            thingOp.life = Mathf.Max(life, 0);
-            if (life > 0)
-            {
-                return;
-            }
-
-            thingOp.isDestroyed = true;
-            roomData.UpdateStandStatus(mapNode);
             ThingHelper.DropContents(this);
             StartCoroutine(ThingHelper.RemoveAfter(this, breakDuration));
             roomComponent.OnRockBreak(this);

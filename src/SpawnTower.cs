@@ -10,8 +10,6 @@ namespace EllaLor
     /// </summary>
     public class SpawnTower : TowerComponent
     {
-        public bool isPeriodicalThinkActive;
-        public Coroutine periodicalThinkCoroutine;
 
         [Header("Spawn")]
         public float spawnInterval = 10f;
@@ -30,21 +28,7 @@ namespace EllaLor
             this.TakeDamage(damage, from, fromCamp);
         }
 
-        public void SetPeriodicalThinkActive(bool value)
-        {
-            isPeriodicalThinkActive = value;
-            if (periodicalThinkCoroutine != null)
-            {
-                StopCoroutine(periodicalThinkCoroutine);
-                periodicalThinkCoroutine = null;
-            }
-            if (value)
-            {
-                periodicalThinkCoroutine = StartCoroutine(PeriodicalThink());
-            }
-        }
-
-        private IEnumerator PeriodicalThink()
+        protected override IEnumerator PeriodicalThink()
         {
             while (!dead)
             {

@@ -10,6 +10,28 @@ namespace EllaLor
     public static class ThingHelper
     {
         /// <summary>
+        /// Work damage (an axe, a pickaxe) against a tree's or rock's life, -1 being full life: true when it is used up,
+        /// the thing then destroyed and its cell freed.
+        /// </summary>
+        public static bool TakeWorkDamage(ThingComponent thing, int damage, int startingLife)
+        {
+            ObjectProperty thingOp = thing.thingOp;
+            if (thingOp.isDestroyed)
+            {
+                return false;
+            }
+            int life = (thingOp.life == -1 ? startingLife : thingOp.life) - damage;
+            thingOp.life = Mathf.Max(life, 0);
+            if (life > 0)
+            {
+                return false;
+            }
+            thingOp.isDestroyed = true;
+            thing.roomData.UpdateStandStatus(thing.mapNode);
+            return true;
+        }
+
+        /// <summary>
         /// The thing's contents (lumber, ore, a chest's item) as a field item on its cell, once.
         /// </summary>
         public static void DropContents(ThingComponent thing)

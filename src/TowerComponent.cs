@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using SYNONEX;
 
@@ -16,6 +17,8 @@ namespace EllaLor
         public RoomComponent roomComponent;
         public int life;
         public bool dead;
+        public bool isPeriodicalThinkActive;
+        public Coroutine periodicalThinkCoroutine;
 
         protected void InitTower(RoomModel roomData, TowerModel towerData, MapNode mapNode, ObjectProperty towerOp, RoomComponent roomComponent)
         {
@@ -27,6 +30,26 @@ namespace EllaLor
             this.camp = (Camp)Enum.Parse(typeof(Camp), towerOp.camp);
             this.life = towerData.life;
             this.dead = false;
+        }
+
+        // Attack and spawn towers act on their own every few seconds (PeriodicalThink).
+        public void SetPeriodicalThinkActive(bool value)
+        {
+            isPeriodicalThinkActive = value;
+            if (periodicalThinkCoroutine != null)
+            {
+                StopCoroutine(periodicalThinkCoroutine);
+                periodicalThinkCoroutine = null;
+            }
+            if (value)
+            {
+                periodicalThinkCoroutine = StartCoroutine(PeriodicalThink());
+            }
+        }
+
+        protected virtual IEnumerator PeriodicalThink()
+        {
+            yield break;
         }
 
         protected void TakeDamage(int damage, UnitThinker from, Camp fromCamp)

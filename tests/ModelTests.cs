@@ -50,7 +50,7 @@ public class ModelTests
     }
 
     [Fact]
-    public void ObstacleThingBlocksACellUntilDestroyed()
+    public void ObstacleThingsBlockACellUntilDestroyedAndOthersDoNot()
     {
         RoomModel room = new RoomModel(1, 1, 1);
         MapNode cell = new MapNode(2, 3);
@@ -58,45 +58,34 @@ public class ModelTests
 
         room.SetThingOpToDictionary(cell, rock);
         Assert.False(room.GetStandStatus(cell));
-
         rock.isDestroyed = true;
         Assert.True(room.UpdateStandStatus(cell));
+
+        MapNode flowerCell = new MapNode(3, 3);
+        room.SetThingOpToDictionary(flowerCell, new ObjectProperty() { isObstacle = false });
+        Assert.True(room.GetStandStatus(flowerCell));
     }
 
     [Fact]
-    public void ThingThatIsNoObstacleLeavesTheCellStandable()
+    public void LivingUnitOccupiesACellUntilClearedAndThePathFindingGridFollows()
     {
         RoomModel room = new RoomModel(1, 1, 1);
-        MapNode cell = new MapNode(2, 3);
-
-        room.SetThingOpToDictionary(cell, new ObjectProperty() { isObstacle = false });
-
-        Assert.True(room.GetStandStatus(cell));
-    }
-
-    [Fact]
-    public void UnitOccupiesACellUntilCleared()
-    {
-        RoomModel room = new RoomModel(1, 1, 1);
+        room.grid = new Node[room.w, room.h];
+        room.grid[4, 4] = new Node(true, false, Vector3.zero, 4, 4);
         MapNode cell = new MapNode(4, 4);
 
         room.SetUnitOpToDictionary(cell, new ObjectProperty());
         Assert.False(room.GetStandStatus(cell));
         Assert.True(room.metaNode[4, 4].hasUnit);
+        Assert.False(room.grid[4, 4].isStandable);
+        Assert.True(room.grid[4, 4].hasUnit);
 
         room.ClearUnitOpFromMapNode(cell);
         Assert.True(room.GetStandStatus(cell));
         Assert.False(room.metaNode[4, 4].hasUnit);
-    }
 
-    [Fact]
-    public void DeadUnitNoLongerMarksTheCell()
-    {
-        RoomModel room = new RoomModel(1, 1, 1);
-        MapNode cell = new MapNode(4, 4);
-
+        // a dead unit no longer marks its cell
         room.SetUnitOpToDictionary(cell, new ObjectProperty() { isDead = true });
-
         Assert.True(room.metaNode[4, 4].isStandable);
         Assert.False(room.metaNode[4, 4].hasUnit);
     }
@@ -112,19 +101,6 @@ public class ModelTests
 
         room.ClearTowerOpFromMapNode(cell);
         Assert.True(room.GetStandStatus(cell));
-    }
-
-    [Fact]
-    public void StandStatusReachesThePathFindingGrid()
-    {
-        RoomModel room = new RoomModel(1, 1, 1);
-        room.grid = new Node[room.w, room.h];
-        room.grid[1, 1] = new Node(true, false, Vector3.zero, 1, 1);
-
-        room.SetUnitOpToDictionary(new MapNode(1, 1), new ObjectProperty());
-
-        Assert.False(room.grid[1, 1].isStandable);
-        Assert.True(room.grid[1, 1].hasUnit);
     }
 
     [Fact]

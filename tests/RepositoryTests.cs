@@ -17,31 +17,17 @@ public class RepositoryTests
     }
 
     [Fact]
-    public void MapOfElevenCellsIsOneRoomUnit()
+    public void CellsTakeTheTerrainCodesOfTheMapAndWallsHolesAndTowersBlock()
     {
         RoomModel room = ReadRoom(3);
 
         Assert.Equal(1, room.roomSizeWidth);
         Assert.Equal(11, room.w);
         Assert.Equal(11, room.h);
-    }
-
-    [Fact]
-    public void CellsTakeTheTerrainCodesOfTheMap()
-    {
-        RoomModel room = ReadRoom(3);
-
         Assert.Equal((int)MapTerrainType.grass, room.metaNode[1, 1].terrainType);
         Assert.Equal((int)MapTerrainType.wall, room.metaNode[0, 3].terrainType);
         Assert.Equal((int)MapTerrainType.hole, room.metaNode[2, 5].terrainType);
         Assert.Equal((int)MapTerrainType.pebble, room.metaNode[5, 0].terrainType);
-    }
-
-    [Fact]
-    public void WallsHolesAndTowersAreBlocked()
-    {
-        RoomModel room = ReadRoom(3);
-
         Assert.False(room.GetStandStatus(new MapNode(0, 3)));
         Assert.False(room.GetStandStatus(new MapNode(2, 5)));
         Assert.False(room.GetStandStatus(new MapNode(5, 1)));
@@ -72,21 +58,18 @@ public class RepositoryTests
     }
 
     [Fact]
-    public void MarkersAreFoundAndMissingOnesAreMinusOne()
+    public void MarkersAreFoundWithTheirOrderAndDirectionAndMissingOnesAreMinusOne()
     {
         RoomModel room = ReadRoom(3);
 
         Assert.Equal(new MapNode(5, 3), room.GetMarker("boss"));
         Assert.Equal(new MapNode(5, 8), room.GetMarker("alpha"));
         Assert.Equal(new MapNode(-1, -1), room.GetMarker("unitposition_0"));
-    }
-
-    [Fact]
-    public void PathMarkersAreListedInNameOrder()
-    {
-        RoomModel room = ReadRoom(3);
-
         Assert.Equal(new[] { new MapNode(5, 5), new MapNode(5, 2) }, room.pfMarkerMapNodeList);
+
+        MapNodeObjectPropertySet npc = ReadRoom(5).GetMapNodeObjectPropertySet("npcposition_4");
+        Assert.Equal(new MapNode(2, 9), npc.mapNode);
+        Assert.Equal(Direction.up, npc.op.direction);
     }
 
     [Fact]
@@ -106,15 +89,5 @@ public class RepositoryTests
 
         Assert.Equal(10, room.metaNode[5, 5].walkHeight);
         Assert.Equal(9, room.metaNode[0, 1].walkHeight);
-    }
-
-    [Fact]
-    public void LobbyMarkersCarryTheirDirection()
-    {
-        RoomModel room = ReadRoom(5);
-
-        MapNodeObjectPropertySet npc = room.GetMapNodeObjectPropertySet("npcposition_4");
-        Assert.Equal(new MapNode(2, 9), npc.mapNode);
-        Assert.Equal(Direction.up, npc.op.direction);
     }
 }
