@@ -13,44 +13,24 @@ namespace TMPro
         public enum CharacterValidation
         {
             None,
-            Digit,
-            Integer,
-            Decimal,
-            Alphanumeric,
-            Name,
-            EmailAddress
+            Digit
         }
 
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] protected CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] protected int m_CharacterLimit;
-        [SerializeField] protected bool m_ReadOnly;
         private OnChangeEvent m_OnValueChanged;
-        private SubmitEvent m_OnEndEdit;
-        private SubmitEvent m_OnSubmit;
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new OnChangeEvent()); } set { m_OnValueChanged = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit ?? (m_OnEndEdit = new SubmitEvent()); } set { m_OnEndEdit = value; } }
-        public SubmitEvent onSubmit { get { return m_OnSubmit ?? (m_OnSubmit = new SubmitEvent()); } set { m_OnSubmit = value; } }
-
-        public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-        public bool isFocused { get { return false; } }
 
         public string text
         {
             get { return m_Text; }
             set { SetText(value, true); }
         }
-
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
         private void SetText(string value, bool sendCallback)
         {

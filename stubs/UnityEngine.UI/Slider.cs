@@ -19,19 +19,9 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); } set { m_OnValueChanged = value; } }
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
 
         public virtual float value { get { return m_Value; } set { Set(value, true); } }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         private void Set(float input, bool sendCallback)
         {

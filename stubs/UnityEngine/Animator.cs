@@ -4,18 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType
-    {
-        Float = 1,
-        Int = 3,
-        Bool = 4,
-        Trigger = 9
-    }
-
     public enum AnimatorUpdateMode
     {
         Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2
     }
 
@@ -23,12 +14,6 @@ namespace UnityEngine
     public class AnimatorControllerParameter
     {
         public string name;
-        public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
-
-        public int nameHash { get { return Animator.StringToHash(name); } }
     }
 
     // An animation event of the state a trigger leads to: the method called by SendMessage and when (seconds into the clip).
@@ -60,30 +45,16 @@ namespace UnityEngine
             }
             return false;
         }
-
-        internal AnimatorControllerParameter Parameter(string n)
-        {
-            if (parameters == null) return null;
-            foreach (AnimatorControllerParameter p in parameters)
-            {
-                if (p != null && p.name == n) return p;
-            }
-            return null;
-        }
     }
 
-    // Keeps parameter values; a trigger of the controller starts its state, whose events are called
-    // as the (speed-scaled) clip time passes them.
+    // A trigger of the controller starts its state, whose events are called as the (speed-scaled) clip time
+    // passes them; parameter values are not kept (nothing reads them).
     public class Animator : Behaviour
     {
         RuntimeAnimatorController m_Controller;
         public float speed = 1f;
         public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
-        public bool applyRootMotion;
 
-        [NonSerialized] Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        [NonSerialized] Dictionary<string, int> m_Ints = new Dictionary<string, int>();
-        [NonSerialized] Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         [NonSerialized] List<AnimationEventInfo> m_Events;
         [NonSerialized] int m_NextEvent;
         [NonSerialized] float m_ClipTime;
@@ -107,13 +78,8 @@ namespace UnityEngine
             }
         }
 
-        public int parameterCount { get { return parameters.Length; } }
-
-        public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
-
         public void SetTrigger(string name)
         {
-            m_Bools[name] = true;
             RuntimeAnimatorController c = m_Controller;
             if (c == null || (object)m_GameObject == null || !m_GameObject.activeInHierarchy) return;
             List<AnimationEventInfo> events = new List<AnimationEventInfo>();
@@ -125,52 +91,17 @@ namespace UnityEngine
                 }
             }
             if (events.Count == 0 && !c.HasParameter(name)) return;
-            // The trigger is consumed by the transition to its state.
-            m_Bools[name] = false;
             events.Sort((a, b) => a.time.CompareTo(b.time));
             m_Events = events;
             m_NextEvent = 0;
             m_ClipTime = 0f;
         }
 
-        public void ResetTrigger(string name) { m_Bools[name] = false; }
+        public void SetBool(string name, bool value) { }
 
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool v;
-            if (m_Bools.TryGetValue(name, out v)) return v;
-            AnimatorControllerParameter p = m_Controller == null ? null : m_Controller.Parameter(name);
-            return p != null && p.defaultBool;
-        }
-
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            if (m_Floats.TryGetValue(name, out v)) return v;
-            AnimatorControllerParameter p = m_Controller == null ? null : m_Controller.Parameter(name);
-            return p == null ? 0f : p.defaultFloat;
-        }
-
-        public void SetInteger(string name, int value) { m_Ints[name] = value; }
-
-        public int GetInteger(string name)
-        {
-            int v;
-            if (m_Ints.TryGetValue(name, out v)) return v;
-            AnimatorControllerParameter p = m_Controller == null ? null : m_Controller.Parameter(name);
-            return p == null ? 0 : p.defaultInt;
-        }
-
-        // Back to the default state: parameters to their defaults, no pending events.
+        // Back to the default state: no pending events.
         public void Rebind()
         {
-            m_Floats.Clear();
-            m_Ints.Clear();
-            m_Bools.Clear();
             ClearEvents();
         }
 

@@ -107,10 +107,7 @@ namespace UnityEngine
             if ((object)srt != null)
             {
                 RectTransform rt = (RectTransform)t;
-                rt.m_AnchorMin = srt.m_AnchorMin;
-                rt.m_AnchorMax = srt.m_AnchorMax;
                 rt.m_SizeDelta = srt.m_SizeDelta;
-                rt.m_Pivot = srt.m_Pivot;
             }
             if ((object)parent != null)
             {

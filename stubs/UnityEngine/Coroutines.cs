@@ -24,10 +24,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // A yielded IEnumerator: the coroutine waits while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -77,23 +73,12 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !m_Predicate(); } }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     // A running coroutine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine }
 
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal Wait m_Wait;

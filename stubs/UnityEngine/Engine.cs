@@ -38,7 +38,6 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-        static readonly List<string> s_SceneOrder = new List<string>();
         internal static string s_ActiveScene = "";
         internal static string s_PendingScene;
 
@@ -61,7 +60,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build)
         {
             s_Scenes[name] = build;
-            if (!s_SceneOrder.Contains(name)) s_SceneOrder.Add(name);
         }
 
         // Immediate: destroys the scene objects not kept by DontDestroyOnLoad, then runs the builder inside Build.
@@ -202,13 +200,6 @@ namespace UnityEngine
 
         // ================= scenes =================
 
-        internal static int SceneIndex(string name) { return s_SceneOrder.IndexOf(name); }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null;
-        }
-
         internal static void RequestSceneLoad(string name)
         {
             if (name == null || !s_Scenes.ContainsKey(name))
@@ -226,7 +217,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && (object)go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
             }
             s_ActiveScene = name;
-            Time.s_LevelLoadTime = Time.s_Time;
             Build(s_Scenes[name]);
         }
 
@@ -366,20 +356,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static GameObject[] FindAllWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            List<GameObject> list;
-            if (tag != null && s_Tagged.TryGetValue(tag, out list))
-            {
-                foreach (GameObject go in list)
-                {
-                    if (!go.m_Destroyed && go.activeInHierarchy) found.Add(go);
-                }
-            }
-            return found.ToArray();
-        }
-
         internal static List<Object> FindSceneObjects(Type type, bool includeInactive, bool firstOnly)
         {
             List<Object> found = new List<Object>();
@@ -469,7 +445,7 @@ namespace UnityEngine
                 object r = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
                 IEnumerator routine = r as IEnumerator;
                 MonoBehaviour mb = target as MonoBehaviour;
-                if (routine != null && (object)mb != null) StartCoroutine(mb, routine, m.Name);
+                if (routine != null && (object)mb != null) StartCoroutine(mb, routine);
                 return r;
             }
             catch (Exception e)
@@ -504,22 +480,6 @@ namespace UnityEngine
                 Messages m = b.messages;
                 Invoke(b, which == 0 ? m.FixedUpdate : which == 1 ? m.Update : m.LateUpdate, null);
             }
-        }
-
-        internal static bool SendMessageTo(GameObject go, string methodName, object value)
-        {
-            if (go.m_Destroyed || !go.activeInHierarchy) return false;
-            bool received = false;
-            foreach (Component c in go.m_Components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if ((object)mb == null || mb.m_Destroyed) continue;
-                MethodInfo m = Messages.FindMethod(mb.GetType(), methodName, value);
-                if (m == null) continue;
-                received = true;
-                Invoke(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value });
-            }
-            return received;
         }
 
         // ================= destroy =================
@@ -641,7 +601,7 @@ namespace UnityEngine
 
         // ================= coroutines =================
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -653,7 +613,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(routine);
             owner.m_Coroutines.Add(c);
             s_Coroutines.Add(c);
@@ -770,15 +730,6 @@ namespace UnityEngine
             {
                 if (ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName)) e.cancelled = true;
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (methodName == null || e.name == methodName)) return true;
-            }
-            return false;
         }
 
         static void RunInvokes()

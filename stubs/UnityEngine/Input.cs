@@ -21,19 +21,5 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-        public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return pressed.Count > 0; } }
-        public static bool anyKey { get { return pressed.Count > 0; } }
-
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static bool touchSupported { get { return false; } }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
     }
 }

@@ -71,34 +71,5 @@ namespace UnityEngine
             s_Named[key] = found;
             return found;
         }
-
-        // The method SendMessage (or StartCoroutine by name) calls for this value.
-        internal static MethodInfo FindMethod(Type t, string name, object value)
-        {
-            MethodInfo[] named = Named(t, name);
-            if (value != null)
-            {
-                foreach (MethodInfo m in named)
-                {
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(value)) return m;
-                }
-                foreach (MethodInfo m in named)
-                {
-                    if (m.GetParameters().Length == 0) return m;
-                }
-                return null;
-            }
-            foreach (MethodInfo m in named)
-            {
-                if (m.GetParameters().Length == 0) return m;
-            }
-            foreach (MethodInfo m in named)
-            {
-                Type p = m.GetParameters()[0].ParameterType;
-                if (!p.IsValueType || Nullable.GetUnderlyingType(p) != null) return m;
-            }
-            return null;
-        }
     }
 }

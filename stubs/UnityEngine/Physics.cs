@@ -3,14 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode
-    {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
-    }
-
     public class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -20,57 +12,15 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         [NonSerialized] internal Vector3 m_Velocity;
-        [NonSerialized] internal Vector3 m_AngularVelocity;
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
 
         public Vector3 velocity
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
         }
-
-        public Vector3 angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; }
-        }
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float m = mass <= 0f ? 1f : mass;
-            switch (mode)
-            {
-                case ForceMode.Force: m_Velocity += force / m * Time.deltaTime; break;
-                case ForceMode.Acceleration: m_Velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: m_Velocity += force / m; break;
-                default: m_Velocity += force; break;
-            }
-        }
-
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     // Every collider is a world-space axis-aligned box (its local shape, scaled and rotated, then boxed).
@@ -78,12 +28,6 @@ namespace UnityEngine
     {
         internal bool m_Enabled = true;
         public bool isTrigger;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public Rigidbody attachedRigidbody
         {
@@ -123,8 +67,6 @@ namespace UnityEngine
                 return new Bounds(t.TransformPoint(center), ext * 2f);
             }
         }
-
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
     }
 
     public class BoxCollider : Collider
@@ -151,22 +93,6 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;   // 0 x, 1 y, 2 z
-
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            float d = radius * 2f;
-            float h = Math.Max(height, d);
-            s = new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d);
-        }
-    }
-
     public struct LayerMask
     {
         // The project's layers (Unity's built-in ones, then the game's).
@@ -190,44 +116,10 @@ namespace UnityEngine
             return names;
         }
 
-        int m_Mask;
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask.m_Mask = intVal;
-            return mask;
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (layerName == null) return -1;
             return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= 32) return "";
-            return s_Names[layer] ?? "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

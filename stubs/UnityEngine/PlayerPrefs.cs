@@ -68,27 +68,11 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Current.floats[key] = value;
-            Save();
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Remove(key);
-            Current.strings[key] = value;
-            Save();
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             int value;
             return Current.ints.TryGetValue(key, out value) ? value : defaultValue;
         }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
 
         public static float GetFloat(string key, float defaultValue)
         {
@@ -96,33 +80,10 @@ namespace UnityEngine
             return Current.floats.TryGetValue(key, out value) ? value : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
         public static string GetString(string key, string defaultValue)
         {
             string value;
             return Current.strings.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static string GetString(string key) { return GetString(key, string.Empty); }
-
-        public static bool HasKey(string key)
-        {
-            return Current.ints.ContainsKey(key) || Current.floats.ContainsKey(key) || Current.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Current.ints.Clear();
-            Current.floats.Clear();
-            Current.strings.Clear();
-            Save();
         }
     }
 }

@@ -10,13 +10,6 @@ namespace UnityEngine
     {
         private byte[] m_Bytes;
 
-        public TextAsset() : this(string.Empty) { }
-
-        public TextAsset(string text)
-        {
-            m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -50,11 +43,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static Object Load(string path, Type systemTypeInstance)
@@ -109,11 +97,6 @@ namespace UnityEngine
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             return Object.FindObjectsOfType(type, true);
-        }
-
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            return (T[])FindObjectsOfTypeAll(typeof(T));
         }
     }
 }

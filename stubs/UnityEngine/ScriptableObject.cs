@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): written from the game's calls, not Unity's code.
 using System;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -16,18 +15,6 @@ namespace UnityEngine
             ScriptableObject so = (ScriptableObject)Cloner.CreateInstance(type);
             SendCreated(so);
             return so;
-        }
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (Type t in a.GetTypes())
-                {
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-                }
-            }
-            return null;
         }
 
         // Awake and OnEnable, as Unity calls them on a new ScriptableObject.
