@@ -14,6 +14,7 @@ public class PlayTests
     private static PlayManager StartPlay(bool autoSpawn, Action arrange = null)
     {
         TitleTests.StartTitle();
+        GameManager.Instance.useRandomSeed = false;
         TitleTests.Type("click button_facebooklogin", "type input_playername Ada", "click button_playerconfirm");
         PlayerPrefs.SetInt("autoSpawn", autoSpawn ? 1 : 0);
         TitleTests.Type("click button_start");

@@ -186,6 +186,7 @@ namespace UnityEngine
             s_FocusSent = false;
             frameTime = 1f / 30f;
             Time.Reset(frameTime);
+            Random.InitState(1);    // every test starts from the same random numbers
             Physics.gravity = new Vector3(0f, -9.81f, 0f);
             quit = false;
             exceptions.Clear();
