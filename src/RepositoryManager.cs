@@ -609,7 +609,8 @@ namespace EllaLor
                 {
                     op.objectType = objectType.ToString();
                 }
-                if (properties["isObstacle"] == null)
+                // a trap (trap_<kind>, of traps.json) is no obstacle unless the map says so
+                if (properties["isObstacle"] == null && objectType != MapObjectType.trap)
                 {
                     op.isObstacle = GetThingData(op.objectId).isObstacle;
                 }

@@ -163,4 +163,50 @@ public class WorldTests
         Assert.Equal(nexus.transform.position.x, sm.cc.transform.position.x, 3);
         Assert.Equal(nexus.transform.position.z, sm.cc.transform.position.z, 3);
     }
+
+    [Fact]
+    public void EnemyAttackTowerShootsAPlayerUnitInRangeAndItsThornFloorHurtsOneStandingOnIt()
+    {
+        StageManager sm = MakeWorld();
+        RoomComponent rc = LoadStage(sm, RepositoryManager.Instance.GetCampaignStageData("tutorial", 4), StageType.campaign, false);
+        RoomModel roomData = sm.currentRoomData;
+        AttackTower tower = rc.GetTowerGameObjectFromMapNode(new MapNode(7, 2)) as AttackTower;
+        ThornFloorComponent thorns = rc.GetThingGameObjectListFromMapNode(new MapNode(7, 3)).OfType<ThornFloorComponent>().Single();
+        Assert.Equal(Camp.camp_b, tower.camp);
+        Assert.Equal(Camp.camp_b, thorns.myCamp);
+        Assert.True(roomData.GetThingStatus(thorns.mapNode));
+
+        // a deck of two starter units (as the sign-in keeps it) and its dock, as PlayManager makes it at a stage's load
+        PlayerManager player = PlayerManager.Instance;
+        player.playerData = new DDBPlayer { Formations = new List<List<DDBFormation>> { new List<DDBFormation>() } };
+        foreach (string unitId in new[] { "hero_sword", "hero_spear" })
+        {
+            player.playerUnitDatasDictionary[unitId] = (UnitModel)RepositoryManager.Instance.GetStageUnit(unitId).Clone();
+            player.playerData.Formations[0].Add(new DDBFormation { SlotIndex = player.playerUnitDatasDictionary.Count - 1, UnitId = unitId });
+        }
+        player.ResetPlayerUnitOp();
+        sm.um.uim.dockPanel.Init();
+
+        // spawned as from the dock, left standing
+        UnitThinker Spawn(string unitId, MapNode node)
+        {
+            UnitThinker unit = sm.um.TrySpawnPlayerUnit(unitId, node, 0);
+            unit.SetPeriodicalThinkActive(false);
+            return unit;
+        }
+
+        // three cells from the tower: its arrow comes down on the unit for the tower's attack
+        UnitThinker target = Spawn("hero_sword", new MapNode(5, 3));
+        int life = target.unitHealth.life;
+        Assert.True(Engine.RunUntil(() => target.unitHealth.life < life, tower.attackInterval + 2f));
+        Assert.Equal(life - tower.towerData.attack, target.unitHealth.life);
+
+        // the towers stopped (as at a stage's end), the thorns hurt a unit on their cell for the trap's attack
+        rc.SetRoomTowerThink(false);
+        UnitThinker walker = Spawn("hero_spear", thorns.mapNode);
+        life = walker.unitHealth.life;
+        Assert.True(Engine.RunUntil(() => walker.unitHealth.life < life, thorns.thornInterval + 0.5f));
+        Assert.Equal(life - thorns.trapData.attack, walker.unitHealth.life);
+        Assert.Empty(Engine.exceptions);
+    }
 }
