@@ -101,10 +101,8 @@ namespace EllaLor
 
             foreach (UnitRecord r in Load<List<UnitRecord>>("data/units"))
             {
-                UnitModel unit = new UnitModel(r.unitId, r.unitType, r.unitGrade, r.name, r.baseAttack, r.baseEfficiency, r.baseDefense, r.baseLife,
-                                               r.baseMagicAttack, r.baseMagicResist, r.referenceId, r.portrait, DateTime.MinValue);
-                unit.unitMeta = new UnitMeta(r.unitId, 1, -1, 0);
-                stageUnitDictionary[r.unitId] = unit;
+                r.unitMeta = new UnitMeta(r.unitId, 1, -1, 0);
+                stageUnitDictionary[r.unitId] = r;
                 if (r.style != null)
                 {
                     stageUnitStyleDictionary[r.unitId] = r.style.ToUnitStyle(r.unitId, r.unitType);
@@ -711,20 +709,9 @@ namespace EllaLor
             public int coolTime;
         }
 
-        private class UnitRecord
+        // a unit of data/units.json: the unit and its style, items and rewards
+        private class UnitRecord : UnitModel
         {
-            public string unitId;
-            public UnitType unitType;
-            public UnitGrade unitGrade = UnitGrade.normal;
-            public string name;
-            public int baseAttack;
-            public int baseEfficiency;
-            public int baseDefense;
-            public int baseLife;
-            public int baseMagicAttack;
-            public int baseMagicResist;
-            public string referenceId;
-            public string portrait;
             public StyleRecord style;
             public List<string> items = new List<string>();     // item ids by equipment slot, null for an empty slot
             public List<RewardRecord> rewards = new List<RewardRecord>();
