@@ -85,4 +85,20 @@ public class LobbyTests
         TitleTests.Type("key Escape");
         Assert.True(Engine.quit);
     }
+
+    [Fact]
+    public void LobbyButtonsLeaveForThePlaySceneTheLobbyAgainOrTheTitle()
+    {
+        EnterLobby();
+        TitleTests.Type("call LobbyManager LoadPlayScene");
+        Assert.Equal("Play", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+        LobbyManager lobby = EnterLobby();
+        TitleTests.Type("call LobbyManager LoadLobbyScene");
+        Assert.True(lobby == null);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("LobbyManager"));
+
+        TitleTests.Type("call LobbyManager TestApplicationReload");
+        Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
 }

@@ -113,4 +113,38 @@ public class TitleTests
         Assert.Equal(playerId, PlayerManager.Instance.playerData.PlayerId);
         Assert.Single(ServerRecords()["Players"]);
     }
+
+    [Fact]
+    public void ImportButtonsBringTheirRangeOfItemsToThePlayer()
+    {
+        StartTitle();
+        Type("click button_facebooklogin", "type input_playername Ada", "click button_playerconfirm");
+        int owned = ServerRecords()["Items"].Count();
+
+        Title().button_importmaterial.onClick.Invoke();
+        Engine.Run(TypedConsole.settleSeconds);
+        string[] materials = ServerRecords()["Items"].Skip(owned).Select(item => (string)item["ItemId"]).ToArray();
+        Title().button_importequipment_101_125.onClick.Invoke();
+        Engine.Run(TypedConsole.settleSeconds);
+        string[] equipment = ServerRecords()["Items"].Skip(owned + materials.Length).Select(item => (string)item["ItemId"]).ToArray();
+
+        Assert.NotEmpty(materials);
+        Assert.All(materials, id => Assert.False(RepositoryManager.Instance.GetItemData(id) is EquipmentModel));
+        Assert.NotEmpty(equipment);
+        Assert.All(equipment, id => Assert.True(RepositoryManager.Instance.GetItemData(id) is EquipmentModel));
+    }
+
+    [Fact]
+    public void EveryFifthTapOnTheCopyrightTogglesTheLogConsole()
+    {
+        StartTitle();
+        Consolation.Console console = GameObject.FindGameObjectWithTag("MainManager").GetComponent<Consolation.Console>();
+
+        Type("click button_copyright", "click button_copyright", "click button_copyright", "click button_copyright");
+        Assert.False(console.isVisible);
+        Type("click button_copyright");
+        Assert.True(console.isVisible);
+        Type("click button_copyright", "click button_copyright", "click button_copyright", "click button_copyright", "click button_copyright");
+        Assert.False(console.isVisible);
+    }
 }
