@@ -180,4 +180,19 @@ public class PlayTests
         Assert.Equal(Mathf.Clamp(10 * 2, 0, pm.maxSp), pm.startSp);
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void PauseStopsTheBattleAndTheBackButtonResumesIt()
+    {
+        PlayManager pm = StartPlay(autoSpawn: false);
+
+        TitleTests.Type("click button_pause");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(PlaySceneState.pause, pm.playSceneState);
+
+        TitleTests.Type("key Escape");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(PlaySceneState.root, pm.playSceneState);
+        Assert.False(pm.pum.panel_pause.gameObject.activeSelf);
+    }
 }
