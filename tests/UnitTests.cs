@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using EllaLor;
 using SYNONEX;
@@ -12,16 +11,8 @@ public class UnitTests
     // A new player signed in on the title, then the Play scene on that stage
     private static PlayManager LoadPlay(int stageId)
     {
-        Engine.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "doona-units-" + Path.GetRandomFileName());
-        TypedConsole.output = TextWriter.Null;
-        Program.RegisterScenes();
-        Engine.LoadScene("Main");
-        Engine.Run(TypedConsole.settleSeconds);
-        foreach (string line in new[] { "click button_facebooklogin", "type input_playername Ada", "click button_playerconfirm" })
-        {
-            TypedConsole.Execute(line);
-        }
+        TitleTests.StartTitle();
+        TitleTests.Type("click button_facebooklogin", "type input_playername Ada", "click button_playerconfirm");
         PlayerManager.Instance.stageId = stageId;
         GameManager.Instance.useRandomSeed = false;
         Engine.LoadScene("Play");
@@ -175,6 +166,93 @@ public class UnitTests
         Assert.Equal(revived.unitHealth.startingLife, revived.unitHealth.life);
         Assert.True(revived.unitOp.isRevived);
         Assert.True(revived.unitFace.deadRing.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void HealShieldAndBombFromTheDocksSpellButtonsTakeTheirSpAndWork()
+    {
+        PlayManager pm = StartPlay();
+        var items = PlayerManager.Instance.playerUnitItemsDictionary;
+        items[PlayerUnitId("hero_sword")][UnitEquipment.weaponSlotIndex] = new UnitItem("ironmace", 1);
+        items[PlayerUnitId("hero_spear")][UnitEquipment.weaponSlotIndex] = new UnitItem("ironbattleaxe", 1);
+        UnitThinker healer = SpawnPlayerUnit(pm, "hero_sword", 2, 10);
+        UnitThinker guard = SpawnPlayerUnit(pm, "hero_spear", 8, 10);
+        UnitThinker hurt = SpawnPlayerUnit(pm, "hero_bow", 6, 10);
+        UnitThinker miner = SpawnPlayerUnit(pm, "hero_pickaxe", 5, 6);
+        UnitThinker enemy = SpawnTarget(pm, "skeleton_sword", 5, 5);
+        pm.um.playerUnitComponents.ForEach(u => u.SetPeriodicalThinkActive(false));
+        void Cast(UnitThinker caster) => pm.uim.dockPanel.dockUnitWrapperDictionary[caster.unitData.unitId].button_spell.onClick.Invoke();
+        pm.currentSp = 20;
+
+        // heal (5 SP): 30% of its starting life to the most hurt unit
+        hurt.unitHealth.TakeDamage(20, 0, Direction.down, false, null);
+        int life = hurt.unitHealth.life;
+        Cast(healer);
+        Assert.Equal(life + hurt.unitHealth.startingLife * 3 / 10, hurt.unitHealth.life);
+        Assert.Equal(hurt.unitHealth.life, PlayerManager.Instance.playerUnitOpDictionary[hurt.unitData.unitId].life);
+        Assert.Equal(15, pm.currentSp);
+
+        // shield (4 SP): two shield points and the shield's mark, on the unit the heal would pick
+        Cast(guard);
+        Assert.Equal(2, hurt.unitHealth.shield);
+        Assert.NotNull(hurt.unitFace.shieldSpell);
+        Assert.Equal(0, guard.unitHealth.shield);
+        Assert.Equal(11, pm.currentSp);
+
+        // bomb (6 SP): on the caster's cell, it hurts the enemy next to it after its fuse, then leaves the cell
+        UnitThinker hitFrom = null;
+        enemy.unitHealth.OnTakeDamage += (me, from) => hitFrom = from;
+        life = enemy.unitHealth.life;
+        Cast(miner);
+        BombComponent bomb = pm.sm.currentRoomComponent.GetThingGameObjectListFromMapNode(new MapNode(5, 6)).OfType<BombComponent>().Single();
+        Assert.Equal(5, pm.currentSp);
+        Engine.Run(bomb.fuseDuration - 0.2f);
+        Assert.Null(hitFrom);
+        Engine.Run(0.4f);
+        Assert.Same(miner, hitFrom);
+        Assert.True(enemy.unitHealth.life < life);
+        Assert.Empty(pm.sm.currentRoomComponent.GetThingGameObjectListFromMapNode(new MapNode(5, 6)));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AKickedPotAndAnOpenedChestDropTheirContentsOnceAndGatheringTakesThemToTheSpoils()
+    {
+        PlayManager pm = StartPlay();
+        RoomComponent rc = pm.sm.currentRoomComponent;
+        UnitThinker unit = SpawnPlayerUnit(pm, "hero_sword", 2, 10);
+        unit.SetPeriodicalThinkActive(false);
+        unit.unitMovement.SetDirection(Direction.up);
+        MapNode front = unit.unitMovement.GetFrontMapNode();
+        // a pot and a chest on the cell the unit faces, as a room's render puts its things
+        ThingComponent Place(string thingId, string contents, int quantity)
+        {
+            ObjectProperty op = new ObjectProperty { objectId = thingId, objectType = thingId.Substring(6), isObstacle = true, contents = contents, quantity = quantity };
+            ThingComponent thing = ObjectPool.Spawn(PrefabManager.Instance.GetThingPrefab(thingId)).GetComponent<ThingComponent>();
+            thing.Init(rc.roomData, front, op);
+            rc.PutThingGameObjectToDictionary(front, thing);
+            rc.roomData.SetThingOpToDictionary(front, op);
+            return thing;
+        }
+        ThingComponent pot = Place("thing_pot", "lumber", 0);
+        ThingComponent chest = Place("thing_chest", "ore_iron", 3);
+        string[] Items() => rc.GetItemGameObjectFromDictionary(front).Select(item => item.itemId).ToArray();
+
+        unit.unitHealth.KickAttackAction();
+        Assert.True(pot.thingOp.isDestroyed);
+        Assert.False(chest.thingOp.isDestroyed);
+        Assert.Equal(new[] { "lumber" }, Items());
+        unit.unitHealth.InteractAction();
+        unit.unitHealth.InteractAction();
+        Assert.Equal(new[] { "lumber", "ore_iron" }, Items());
+        Engine.Step();
+        Assert.Equal(new[] { chest }, rc.GetThingGameObjectListFromMapNode(front));
+
+        unit.unitHealth.GatheringAction();
+        Assert.Empty(Items());
+        Assert.Equal(1, pm.pum.panel_spoil.spoilDictionary["lumber"]);
+        Assert.Equal(3, pm.pum.panel_spoil.spoilDictionary["ore_iron"]);
         Assert.Empty(Engine.exceptions);
     }
 }
