@@ -11,6 +11,7 @@ namespace EllaLor
         public static void Build()
         {
             Managers.Build();
+            Object.FindObjectOfType<SyncManager>().isDevMode = true;    // this development build's scene value
 
             Canvas canvas = SceneParts.MakeCanvas();
             MainUIManager mum = canvas.gameObject.AddComponent<MainUIManager>();

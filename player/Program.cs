@@ -16,7 +16,7 @@ namespace EllaLor
         public static void Main(string[] args)
         {
             RegisterScenes();
-            Engine.LoadScene(args.Length > 0 ? args[0] : "Main");
+            Engine.LoadScene("Main");
             Engine.Run(TypedConsole.settleSeconds);
             TypedConsole.Show();
             string line;

@@ -115,19 +115,20 @@ public class TitleTests
     }
 
     [Fact]
-    public void ImportButtonsBringTheirRangeOfItemsToThePlayer()
+    public void TheDevConsoleImportButtonsBringTheirRangeOfItemsToThePlayer()
     {
         StartTitle();
         Type("click button_facebooklogin", "type input_playername Ada", "click button_playerconfirm");
         int owned = ServerRecords()["Items"].Count();
 
-        Title().button_importmaterial.onClick.Invoke();
-        Engine.Run(TypedConsole.settleSeconds);
+        Type("click button_importmaterial");
         string[] materials = ServerRecords()["Items"].Skip(owned).Select(item => (string)item["ItemId"]).ToArray();
-        Title().button_importequipment_101_125.onClick.Invoke();
-        Engine.Run(TypedConsole.settleSeconds);
+        Type("click button_importequipment_101_125");
         string[] equipment = ServerRecords()["Items"].Skip(owned + materials.Length).Select(item => (string)item["ItemId"]).ToArray();
 
+        Assert.Contains("listitem_consolemessage(Clone): ImportDoonaItem(1, 25) : " + materials.Length + " items", TypedConsole.Screen());
+        Type("click button_consoleclosebutton");
+        Assert.DoesNotContain("[button_importmaterial]", TypedConsole.Screen());
         Assert.NotEmpty(materials);
         Assert.All(materials, id => Assert.False(RepositoryManager.Instance.GetItemData(id) is EquipmentModel));
         Assert.NotEmpty(equipment);
