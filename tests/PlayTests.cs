@@ -67,6 +67,20 @@ public class PlayTests
     }
 
     [Fact]
+    public void AutoSpawnedUnitsBeatTheBossStageAndItsNextButtonEndsTheTutorialInTheLobby()
+    {
+        PlayManager pm = StartPlay(autoSpawn: true, () => PlayerManager.Instance.stageId = 5);
+        Assert.Equal(-1, pm.sm.currentStage.nextStageId);
+        Assert.True(pm.sm.currentRoomData.GetUnitOpFromMapNode(pm.sm.currentRoomData.GetMarker("boss")).isBoss);
+
+        Assert.True(Engine.RunUntil(() => ResultOpen(pm), 150f));
+        Assert.Equal(StageResultType.clear, pm.pum.panel_stageresult.stageResultType);
+        TitleTests.Type("click button_next");
+        Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void WithoutUnitsTheStageIsLostOnTimeoutAndTheLobbyOpensTheCampaignResult()
     {
         // a short stage without enemies, so that nothing but the time ends it

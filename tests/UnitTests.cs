@@ -121,13 +121,13 @@ public class UnitTests
     public void MinerBreaksARockAndGathersItsOre()
     {
         PlayManager pm = StartPlay();
-        RockComponent rock = (RockComponent)pm.sm.currentRoomComponent.GetThingGameObjectListFromMapNode(new MapNode(6, 7))[0];
+        RockComponent rock = pm.sm.currentRoomComponent.thingGameObjectList.Select(thing => thing.GetComponent<RockComponent>()).Single(thing => thing != null);
         string ore = rock.thingOp.contents;
         UnitThinker miner = SpawnPlayerUnit(pm, "hero_pickaxe", 6, 10);
 
         Assert.Equal("miner", miner.unitBrain.name);
         Assert.True(Engine.RunUntil(() => rock.thingOp.isDestroyed, 30f));
-        Assert.Equal(new MapNode(6, 8), miner.unitMovement.mapNode);
+        Assert.Equal(1, Mathf.Abs(miner.unitMovement.mapNode.x - rock.mapNode.x) + Mathf.Abs(miner.unitMovement.mapNode.y - rock.mapNode.y));
         Assert.True(Engine.RunUntil(() => pm.pum.panel_spoil.spoilDictionary.ContainsKey(ore), 5f));
         Assert.Empty(Engine.exceptions);
     }

@@ -23,7 +23,7 @@ namespace UnityEngine
 
         // Where the game keeps its files; tests point it at a folder of their own.
         public static string persistentDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EllaLor", "Doona");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "EllaLor", "Doona");
 
         public static RuntimePlatform platform
         {
