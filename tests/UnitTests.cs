@@ -54,9 +54,9 @@ public class UnitTests
         return target;
     }
 
-    private static int Distance(UnitThinker a, UnitThinker b)
+    private static int Distance(MapNode a, MapNode b)
     {
-        return Mathf.Abs(a.unitMovement.mapNode.x - b.unitMovement.mapNode.x) + Mathf.Abs(a.unitMovement.mapNode.y - b.unitMovement.mapNode.y);
+        return Mathf.Abs(a.x - b.x) + Mathf.Abs(a.y - b.y);
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class UnitTests
         Assert.Equal("swordman", swordman.unitBrain.name);
         Assert.True(Engine.RunUntil(() => enemy.unitHealth.dead, 30f));
         Assert.Same(swordman, killer);
-        Assert.Equal(1, Distance(swordman, enemy));
+        Assert.Equal(1, Distance(swordman.unitMovement.mapNode, enemy.unitMovement.mapNode));
         Assert.Equal(3, pm.pum.panel_spoil.expDictionary[swordman.unitData.unitId]);
 
         // the fallen unit leaves its cell, and the unit list, after its death animation
@@ -111,7 +111,7 @@ public class UnitTests
         Assert.Equal(brainId, shooter.unitBrain.name);
         Assert.True(Engine.RunUntil(() => hitFrom != null, 10f));
         Assert.Same(shooter, hitFrom);
-        Assert.Equal(3, Distance(shooter, target));
+        Assert.Equal(3, Distance(shooter.unitMovement.mapNode, target.unitMovement.mapNode));
         Assert.Equal(Direction.up, shooter.unitMovement.direction);
         Assert.True(shooter.GetProjectileCount() < projectiles);
         Assert.Empty(Engine.exceptions);
@@ -127,7 +127,7 @@ public class UnitTests
 
         Assert.Equal("miner", miner.unitBrain.name);
         Assert.True(Engine.RunUntil(() => rock.thingOp.isDestroyed, 30f));
-        Assert.Equal(1, Mathf.Abs(miner.unitMovement.mapNode.x - rock.mapNode.x) + Mathf.Abs(miner.unitMovement.mapNode.y - rock.mapNode.y));
+        Assert.Equal(1, Distance(miner.unitMovement.mapNode, rock.mapNode));
         Assert.True(Engine.RunUntil(() => pm.pum.panel_spoil.spoilDictionary.ContainsKey(ore), 5f));
         Assert.Empty(Engine.exceptions);
     }
