@@ -38,6 +38,7 @@ public class FacebookLoginManager : MonoBehaviour
     void InitCallback()
     {
         UnityEngine.Debug.Log("FB has been initialized");
+        ShowUI();
     }
     public void Login()
     {
@@ -51,7 +52,7 @@ public class FacebookLoginManager : MonoBehaviour
 
     void LoginCallback(ILoginResult result)
     {
-        if (result.Error == null)
+        if (result.Error == null && !result.Cancelled)
         {
             UnityEngine.Debug.Log("FB has logged in.");
             isLoggedIn = true;
@@ -84,6 +85,7 @@ public class FacebookLoginManager : MonoBehaviour
 
     void PictureCallBack(IGraphResult result)
     {
+        if (result.Error != null || result.Texture == null) return;
         Texture2D texture = result.Texture;
         image_picture.sprite = Sprite.Create(texture, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
     }
@@ -92,6 +94,7 @@ public class FacebookLoginManager : MonoBehaviour
     {
         UnityEngine.Debug.Log(result.RawResult);
         IDictionary<string, object> responseObjects = result.ResultDictionary;
+        if (responseObjects == null || !responseObjects.ContainsKey("first_name")) return;
         text_name.text = (string)responseObjects["first_name"];
     }
 
@@ -131,6 +134,7 @@ public class FacebookLoginManager : MonoBehaviour
     {
         UnityEngine.Debug.Log(result.RawResult);
         IDictionary<string, object> responseObjects = result.ResultDictionary;
+        if (responseObjects == null || !responseObjects.ContainsKey("data")) return;
         List<object> data_response = (List<object>)responseObjects["data"];
         foreach(object item in data_response)
         {

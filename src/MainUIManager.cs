@@ -178,7 +178,8 @@ namespace EllaLor
 				OnPressImportDoonaItem(301, 325);
 			});
 			button_importspecificorder.onClick.AddListener(delegate {
-				int order = int.Parse(input_importorder.text);
+				int order;
+				if (!int.TryParse(input_importorder.text, out order)) return;
 				OnPressImportDoonaItem(order, order);
 			});
 
@@ -274,13 +275,13 @@ namespace EllaLor
 			text_purplegem.text = text_purplegem2.text = string.Format("{0:n0}", PlayerManager.Instance.purpleGem);
 			text_orangegem.text = text_orangegem2.text = string.Format("{0:n0}", PlayerManager.Instance.orangeGem);
 			if (withAnimation) {
-				if (deltaPurple > 0 && deltaOrange > 0) {
+				if (deltaPurple != 0 && deltaOrange != 0) {
 					animator_currency.SetTrigger (deltaPurple > 0 ? "gem_up" : "gem_down");
 					animator_currency_overui.SetTrigger (deltaPurple > 0 ? "gem_up" : "gem_down");
-				} else if (deltaPurple > 0) {
+				} else if (deltaPurple != 0) {
 					animator_currency.SetTrigger (deltaPurple > 0 ? "purplegem_up" : "purplegem_down");
 					animator_currency_overui.SetTrigger (deltaPurple > 0 ? "purplegem_up" : "purplegem_down");
-				} else if (deltaOrange > 0) {
+				} else if (deltaOrange != 0) {
 					animator_currency.SetTrigger (deltaOrange > 0 ? "orangegem_up" : "orangegem_down");
 					animator_currency_overui.SetTrigger (deltaOrange > 0 ? "orangegem_up" : "orangegem_down");
 				}

@@ -1217,7 +1217,7 @@ namespace EllaLor
 
                         PlayDockListItemWrapper wrapper = pum.dockPanel.dockUnitWrapperDictionary[casterUnitId];
 
-                        if (!unit.unitHealth.isPotioning && unitLife < potionSpellAmount / 2 && currentSp >= potionSpellCost)
+                        if (!unit.unitHealth.isPotioning && unitLife < potionSpellAmount / 2 && currentSp >= potionSpellCost && wrapper.isCoolReady)
                         {
                             usePotionSpell = um.UsePotionSpell(unitData);
 

@@ -214,6 +214,11 @@ namespace EllaLor
             int width = (xMax - xMin) + 2;
             int height = (yMax - yMin) + 2;
 
+            if (texture_objectmap != null)
+            {
+                Destroy(texture_objectmap);
+                Destroy(sprite_objectmap);
+            }
             texture_objectmap = new Texture2D(width, height);
             for (int i = 0; i < texture_objectmap.height; i++)
             {

@@ -576,7 +576,7 @@ namespace EllaLor
 
             float delatyPosition_y = targetPosition.y - startPosition.position.y;
 
-            arrowAltitude = 1.0f + Mathf.Abs(delatyPosition_y);
+            arrowAltitude = arrowAltitude + Mathf.Abs(delatyPosition_y);
 
             Vector3 deltapositionXZ_prev = new Vector3(targetPosition.x - startPosition.position.x, 0, targetPosition.z - startPosition.position.z);
 

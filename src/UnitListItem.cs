@@ -112,7 +112,6 @@ namespace EllaLor{
             }else if(unitData.unitGrade == UnitGrade.legend){
                 image_buttonbg.color = color_legend;
             }
-            image_buttonbg.color = color_trainee;
         }
         public void UpdateListItem(){
             button_cancel.gameObject.SetActive(false);

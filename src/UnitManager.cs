@@ -777,7 +777,7 @@ namespace EllaLor
                 int loop = 0;
                 while (loop <= mapNodeCount)
                 {
-                    MapNode mapNode = unitMapNode + new MapNode(UnityEngine.Random.Range(-radius, radius), UnityEngine.Random.Range(-radius, radius));
+                    MapNode mapNode = unitMapNode + new MapNode(UnityEngine.Random.Range(-radius, radius + 1), UnityEngine.Random.Range(-radius, radius + 1));
 
                     if (mapNode.x < 0 || mapNode.x > roomData.w - 1
                         || mapNode.y < 0 || mapNode.y > roomData.h - 1)
@@ -1803,6 +1803,7 @@ namespace EllaLor
             if (brain==null)
             { 
                 Debug.Log("brain : " + brainType);
+                return null;
             }
 
             if (brain.initialUnitTendency == UnitTendency.offensive)

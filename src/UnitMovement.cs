@@ -122,6 +122,7 @@ namespace EllaLor
                    
                     if(unitThinker.myCamp == Camp.camp_a && unitThinker.unitData.unitId.Equals(unitThinker.uim.dockPanel.unitId)) 
                         unitThinker.uim.attackRange.SetAttackRangeActive(false);
+                    if(force && moveCoroutine != null) StopCoroutine(moveCoroutine);
                     moveCoroutine = StartCoroutine(MoveUnitCo(afterRoomData, beforeMapNode, afterMapNode, beforeDirection, afterDirection, moveDuration, isShieldUp, excuteCallback, callBack));
                 }
             }

@@ -507,7 +507,7 @@ namespace EllaLor
             {
                 foreach (FieldItem itemGameObject in itemGameObjectList)
                 {
-                    if(itemGameObject.mapNode != targetMapNode)
+                    if(itemGameObject != null && itemGameObject.mapNode != targetMapNode)
                     {
                         continue;
                     }

@@ -31,7 +31,7 @@ namespace EllaLor
             this.weaponType = that.weaponType;
             this.damage = that.damage;
             this.speed = that.speed;
-            this.range = that.range;
+            this.range = new List<MapNode>(that.range);
         }
 
         private void InitRange()
