@@ -207,9 +207,7 @@ namespace EllaLor
         {
             if (unitAnimatorController == null)
             {
-                unitAnimatorController = new RuntimeAnimatorController();
-                unitAnimatorController.name = "unit";
-                JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("animators/unit").text, unitAnimatorController);
+                unitAnimatorController = Resources.Load<RuntimeAnimatorController>("animators/unit");
             }
             return unitAnimatorController;
         }

@@ -213,7 +213,8 @@ namespace EllaLor
             if (myUnitThinker.myCamp != Camp.camp_a)
             {
                 //  update room status
-                PlayUIManager playUIManager = GameObject.FindGameObjectWithTag("PlayUIManager").GetComponent<PlayUIManager>();
+                GameObject playUIManagerObject = GameObject.FindGameObjectWithTag("PlayUIManager");
+                PlayUIManager playUIManager = (playUIManagerObject != null) ? playUIManagerObject.GetComponent<PlayUIManager>() : null;
                 if (playUIManager != null)
                 {
                     playUIManager.goalStatus.UpdateGoalStatus(sm.currentRoomData);
@@ -222,7 +223,8 @@ namespace EllaLor
                 if (fromUnitThinker != null && fromUnitThinker.myCamp == Camp.camp_a)
                 {
                     //  every killing opponent makes exp to dock unit
-                    uim.dockPanel.dockUnitDictionary[fromUnitThinker.unitData.unitId].UpdateExp(playUIManager.panel_spoil.AddExp(fromUnitThinker.unitData.unitId, myUnitThinker.unitOp.exp));
+                    if (playUIManager != null && uim.dockPanel.dockUnitDictionary.ContainsKey(fromUnitThinker.unitData.unitId))
+                        uim.dockPanel.dockUnitDictionary[fromUnitThinker.unitData.unitId].UpdateExp(playUIManager.panel_spoil.AddExp(fromUnitThinker.unitData.unitId, myUnitThinker.unitOp.exp));
                     uim.MakeCanvasMessageHud(fromUnitThinker.transform, "+" + myUnitThinker.unitOp.exp.ToString() + " Exp", new Vector3(0f, 1.5f, 0f), Color.yellow, Color.black);
 
                     fromUnitThinker.unitHealth.healthUI.SetMessageCloudActive(true, LanguageManager.Instance.GetTranslate("msg_kill_" + fromUnitThinker.unitData.unitType.ToString()), 3);
@@ -953,6 +955,7 @@ namespace EllaLor
                     if(unitBrain == null)
                     {
                         Debug.Log("brain : " + unitBrainId);
+                        continue;
                     }
                     if (unitBrain.initialUnitTendency == UnitTendency.offensive)
                     {
@@ -1073,12 +1076,12 @@ namespace EllaLor
                 if (towerComponent.towerType == TowerType.attack)
                 {
                     AttackTower attackTower = towerObj.GetComponent<AttackTower>();
-                    attackTower.SetPeriodicalThinkActive(false);
+                    attackTower.SetPeriodicalThinkActive(value);
                 }
                 else if (towerComponent.towerType == TowerType.spawn)
                 {
                     SpawnTower spawnTower = towerObj.GetComponent<SpawnTower>();
-                    spawnTower.SetPeriodicalThinkActive(false);
+                    spawnTower.SetPeriodicalThinkActive(value);
                 }
             }
         }

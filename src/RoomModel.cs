@@ -314,7 +314,7 @@ namespace EllaLor
                 
             }
 
-            return GetStandStatus(mapNode);
+            return standable;
         }
 
         public bool GetStandStatus(MapNode mapNode)

@@ -194,7 +194,7 @@ namespace EllaLor {
                 List<ObjectProperty> itemOpList = roomData.GetThingOpListFromMapNode(pos);
                 ObjectProperty towerOp = roomData.GetTowerOpFromMapNode(pos);
 
-                if (itemOpList == null && towerOp == null) {
+                if (itemOpList == null && towerOp == null && roomData.GetItemOpListFromMapNode(pos) == null) {
 
                     ItemModel itemData = RepositoryManager.Instance.GetItemData(itemId);
                     ObjectProperty objectProperty = new ObjectProperty();
@@ -244,8 +244,8 @@ namespace EllaLor {
                 int x = prng.Next(0, roomData.w);
                 int y = prng.Next(0, roomData.h);
 
-                if ((Terrain)roomData.metaNode[x, y].terrainType != Terrain.SQUARE_1_2_ACTIVATE &&
-                    (Terrain)roomData.metaNode[x, y].terrainType != Terrain.SQUARE_3_4_ACTIVATE) {
+                if ((SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_1_2_ACTIVATE &&
+                    (SYNONEX.Terrain)roomData.metaNode[x, y].terrainType != SYNONEX.Terrain.SQUARE_3_4_ACTIVATE) {
                     continue;
                 }
 
@@ -299,7 +299,7 @@ namespace EllaLor {
                         } else if (thingId.Equals("thing_rock_diamond")) {
                             objectProperty.contents = "ore_diamond";
                         } else if (thingId.Equals("thing_rock")) {
-                            float dice = UnityEngine.Random.Range(0, pointSum);
+                            float dice = prng.Next(0, pointSum);
                             if (dice < point_e) {
                                 objectProperty.objectId = "thing_rock_diamond";
                                 objectProperty.contents = "ore_diamond";
@@ -353,7 +353,7 @@ namespace EllaLor {
 
             List<DDBFormation> formations = ArenaManager.Instance.opponentPlayer.Formations[ArenaManager.Instance.opponentPlayer.DeckIndex];
             for (int i = 0; i < formations.Count; i++) {
-                if (string.IsNullOrEmpty(formations[i].UnitId)) {
+                if (string.IsNullOrEmpty(formations[i].UnitId) || !unitPositionMarkerList.ContainsKey(i)) {
                     continue;
                 }
 
@@ -380,7 +380,9 @@ namespace EllaLor {
         void ProcessStageUnitData(StageModel stageData, ref RoomModel roomData) {
 
             int fitValue = roomData.unitPosition.Count;
-            while (roomData.unitOpDictionary.Count < (fitValue + roomData.enemyCount)) {
+            int regenCount = 0;
+            while (roomData.unitOpDictionary.Count < (fitValue + roomData.enemyCount) && regenCount < (roomData.w * roomData.h * 10)) {
+                regenCount++;
 
                 int x = prng.Next(0, roomData.w);
                 int y = prng.Next(0, roomData.h);
@@ -656,10 +658,10 @@ namespace EllaLor {
                 for (int y = 0; y < (targetRoom.roomData.metaNode.GetLength(1)); y++) {
                     for (int x = 0; x < (targetRoom.roomData.metaNode.GetLength(0)); x++) {
 
-                        Terrain currentTerrain = (Terrain)targetRoom.roomData.metaNode[x, y].terrainType;
+                        SYNONEX.Terrain currentTerrain = (SYNONEX.Terrain)targetRoom.roomData.metaNode[x, y].terrainType;
 
                         Vector3 terrainPos = topLeftPosition + new Vector3(x, 0, -y) + new Vector3(0.5f, 0, -0.5f);
-                        if (currentTerrain < Terrain.SQUARE_1) {
+                        if (currentTerrain < SYNONEX.Terrain.SQUARE_1) {
                             Gizmos.color = Color.blue;
                         } else {
                             Gizmos.color = Color.red;

@@ -23,7 +23,7 @@ namespace EllaLor
         public void InitWater(RoomModel roomData, MapNode mapNode, ObjectProperty thingOp, int animationType){
             this.Init(roomData, mapNode, thingOp);
             if(this.useDynamicColor){
-                this.waterRenderer.sharedMaterial.color = waterColor;
+                this.waterRenderer.material.color = waterColor;
             }
 
             if(this.useWaterFoam){

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using EllaLor;
 using Pathfinding;
 using SYNONEX;
@@ -41,7 +42,7 @@ public class WorldTests
     {
         Dictionary<MapNode, string> layout = new Dictionary<MapNode, string>();
         foreach (var entry in roomData.unitOpDictionary) layout[entry.Key] = entry.Value.objectId;
-        foreach (var entry in roomData.thingOpDictionary) layout[entry.Key] = entry.Value[0].objectType;
+        foreach (var entry in roomData.thingOpDictionary) layout[entry.Key] = entry.Value[0].objectId;
         foreach (var entry in roomData.itemOpDictionary) layout[entry.Key] = entry.Value[0].objectId;
         return layout;
     }
@@ -81,10 +82,35 @@ public class WorldTests
         Assert.All(rc.itemGameObjectList, item => Assert.Contains(item.itemOp, roomData.GetItemOpListFromMapNode(item.mapNode)));
         Assert.NotEmpty(roomData.itemOpList);
 
-        // the same seed gives the same stage again
+        // the same seed gives the same stage again, down to the kind of each rock
         Dictionary<MapNode, string> first = Layout(roomData);
         LoadStage(sm, stageData, StageType.campaign, true);
         Assert.Equal(first.OrderBy(e => e.Key.y * 100 + e.Key.x), Layout(sm.currentRoomData).OrderBy(e => e.Key.y * 100 + e.Key.x));
+    }
+
+    [Fact]
+    public void StageWithMoreEnemiesThanFreeCellsFillsEveryFreeCellAndStops()
+    {
+        StageManager sm = MakeWorld();
+        StageModel stageData = RepositoryManager.Instance.GetCampaignStageData("tutorial", 1);
+        stageData.unitCount = 200;
+        Assert.True(Task.Run(() => LoadStage(sm, stageData, StageType.campaign, true)).Wait(System.TimeSpan.FromSeconds(60)));
+
+        RoomModel roomData = sm.currentRoomData;
+        for (int x = 0; x < roomData.w; x++)
+        {
+            for (int y = 0; y < roomData.h; y++)
+            {
+                MapNode node = new MapNode(x, y);
+                List<ObjectProperty> thingOps = roomData.GetThingOpListFromMapNode(node);
+                if (roomData.metaNode[x, y].isPossiblePutUnit && roomData.metaNode[x, y].isPossiblePutUnitEntrance
+                    && roomData.GetTowerOpFromMapNode(node) == null && (thingOps == null || !thingOps.Any(op => op.isObstacle)))
+                {
+                    Assert.NotNull(roomData.GetUnitOpFromMapNode(node));
+                }
+            }
+        }
+        Assert.Equal(roomData.unitOpDictionary.Count, sm.currentRoomComponent.unitGameObjectList.Count);
     }
 
     [Fact]
@@ -201,7 +227,15 @@ public class WorldTests
         Assert.True(Engine.RunUntil(() => target.unitHealth.life < life, tower.attackInterval + 2f));
         Assert.Equal(life - tower.towerData.attack, target.unitHealth.life);
 
-        // the towers stopped (as at a stage's end), the thorns hurt a unit on their cell for the trap's attack
+        // the towers stopped (as at a stage's end) shoot no more, and again once resumed
+        rc.SetRoomTowerThink(false);
+        life = target.unitHealth.life;
+        Engine.Run(tower.attackInterval + 2f);
+        Assert.Equal(life, target.unitHealth.life);
+        rc.SetRoomTowerThink(true);
+        Assert.True(Engine.RunUntil(() => target.unitHealth.life < life, tower.attackInterval + 2f));
+
+        // stopped, the thorns hurt a unit on their cell for the trap's attack
         rc.SetRoomTowerThink(false);
         UnitThinker walker = Spawn("hero_spear", thorns.mapNode);
         life = walker.unitHealth.life;

@@ -34,7 +34,7 @@ namespace UnityEngine
         public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
         public List<AnimationEventInfo> events = new List<AnimationEventInfo>();
 
-        public RuntimeAnimatorController() { }
+        protected internal RuntimeAnimatorController() { }
 
         internal bool HasParameter(string n)
         {

@@ -52,6 +52,16 @@ namespace UnityEngine
                 TextAsset textAsset = LoadTextAsset(path);
                 if (textAsset != null || systemTypeInstance == typeof(TextAsset)) return textAsset;
             }
+            if (systemTypeInstance == typeof(RuntimeAnimatorController))
+            {
+                // an animator controller asset is its plain data (parameters and events) in a text file
+                TextAsset textAsset = LoadTextAsset(path);
+                if (textAsset == null) return null;
+                RuntimeAnimatorController controller = new RuntimeAnimatorController();
+                controller.name = textAsset.name;
+                JsonUtility.FromJsonOverwrite(textAsset.text, controller);
+                return controller;
+            }
             if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)
                 || systemTypeInstance == typeof(AudioClip) || systemTypeInstance == typeof(Material))
             {
