@@ -102,9 +102,8 @@ public class WorldTests
             for (int y = 0; y < roomData.h; y++)
             {
                 MapNode node = new MapNode(x, y);
-                List<ObjectProperty> thingOps = roomData.GetThingOpListFromMapNode(node);
                 if (roomData.metaNode[x, y].isPossiblePutUnit && roomData.metaNode[x, y].isPossiblePutUnitEntrance
-                    && roomData.GetTowerOpFromMapNode(node) == null && (thingOps == null || !thingOps.Any(op => op.isObstacle)))
+                    && roomData.GetTowerOpFromMapNode(node) == null && roomData.GetThingStatus(node))
                 {
                     Assert.NotNull(roomData.GetUnitOpFromMapNode(node));
                 }
