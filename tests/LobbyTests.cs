@@ -4,7 +4,7 @@ using EllaLor;
 using UnityEngine;
 using Xunit;
 
-// The lobby as the start builds it, entered by a new player from the title (issue 7).
+// The lobby as the start builds it, entered by a new player from the title.
 public class LobbyTests
 {
     private static LobbyManager EnterLobby(bool campaignResult = false)

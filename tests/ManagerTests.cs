@@ -5,7 +5,7 @@ using EllaLor;
 using UnityEngine;
 using Xunit;
 
-// The singleton managers and the stat formulas (issue 3).
+// The singleton managers and the stat formulas.
 public class ManagerTests
 {
     private static UnitModel MakeHuman()

@@ -5,7 +5,7 @@ using SYNONEX;
 using UnityEngine;
 using Xunit;
 
-// Rules of the first commit's models (issue 2).
+// Rules of the game's models.
 public class ModelTests
 {
     private static StageModel MakeStage(List<int> roomSetIds)

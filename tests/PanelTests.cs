@@ -2,7 +2,7 @@ using EllaLor;
 using UnityEngine;
 using Xunit;
 
-// A panel's Close leaves the back button's state at the panel above it (issue 4).
+// A panel's Close leaves the back button's state at the panel above it.
 public class PanelTests
 {
     [Fact]

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The battle as the start builds it, entered by a new player from the title through the lobby (issue 9).
+// The battle as the start builds it, entered by a new player from the title through the lobby.
 public class PlayTests
 {
     // A new player in the lobby, with auto spawn set as the settings keep it; arrange runs before the battle starts.

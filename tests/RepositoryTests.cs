@@ -3,7 +3,7 @@ using EllaLor;
 using UnityEngine;
 using Xunit;
 
-// A room map of src/Resources/rooms read into a RoomModel (issue 3).
+// A room map of src/Resources/rooms read into a RoomModel.
 public class RepositoryTests
 {
     private static RoomModel ReadRoom(int roomId)

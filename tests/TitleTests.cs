@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The title as the start builds it: sign-in, naming a new player on the server stand-in, finding it again (issue 5).
+// The title as the start builds it: sign-in, naming a new player on the server stand-in, finding it again.
 public class TitleTests
 {
     // A fresh Main scene; keepData starts on the records of the previous run.

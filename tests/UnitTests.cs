@@ -4,7 +4,7 @@ using SYNONEX;
 using UnityEngine;
 using Xunit;
 
-// Units that think and fight (issue 8): the brains, the animation events that land hits, death, tombstones and spells,
+// Units that think and fight: the brains, the animation events that land hits, death, tombstones and spells,
 // in the Play scene as the start builds it, on a tutorial stage of a fixed seed.
 public class UnitTests
 {

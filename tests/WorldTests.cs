@@ -8,7 +8,7 @@ using SYNONEX;
 using UnityEngine;
 using Xunit;
 
-// The battlefield (issue 6): stages made and rendered by StageManager and RoomComponent, pathfinding, things and towers.
+// The battlefield: stages made and rendered by StageManager and RoomComponent, pathfinding, things and towers.
 public class WorldTests
 {
     // The Play scene as its builder composes it, PlayManager left unstarted: its flow (the stage it loads) is not tested here.
