@@ -22,7 +22,6 @@ namespace EllaLor
         }
         public void Setup(UnitModel unitData, List<EquipmentSlot> equipmentSlots)
         {
-            string tempUnitId = unitData.unitId;
             this.equipmentSlots = equipmentSlots;
         }
 
