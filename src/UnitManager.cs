@@ -1639,8 +1639,8 @@ namespace EllaLor
             }
             else if (unitData.unitType == UnitType.animal || unitData.unitType == UnitType.beast || unitData.unitType == UnitType.monster || unitData.unitType == UnitType.dinosaur || unitData.unitType == UnitType.siege)
             {
-                UnitModel o = RepositoryManager.Instance.GetStageUnit(unitData.referenceId);
-                brainType = o.unitId;
+                UnitModel referenceUnitData = RepositoryManager.Instance.GetStageUnit(unitData.referenceId);
+                brainType = referenceUnitData.unitId;
             }
 
             NonControlBrain brain = (NonControlBrain)GetBrain(brainType);
