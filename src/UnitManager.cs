@@ -1244,8 +1244,7 @@ namespace EllaLor
             List<UnitItem> unitItems = PlayerManager.Instance.GetUnitItems(true, unitData.unitId);
 
             // caculate need sp
-            int level_item = unitMeta.level;
-            int needSp = (int)(spellModel.sp + spellModel.sp * ((level_item - 1) / 15));
+            int needSp = (int)(spellModel.sp + spellModel.sp * ((unitMeta.level - 1) / 15));
 
             if (pm.currentSp < needSp)
             {
