@@ -1328,10 +1328,9 @@ namespace EllaLor
                     continue;
                 }
                 Direction direction = Direction.none;
-                MapNode originVerse = origin;
                 MapNode nodeVerse = unitThinker.unitMovement.mapNode;
-                int x = originVerse.x - nodeVerse.x;
-                int y = originVerse.y - nodeVerse.y;
+                int x = origin.x - nodeVerse.x;
+                int y = origin.y - nodeVerse.y;
                 if (x < 0)
                 {
                     if (Mathf.Abs(x) > Mathf.Abs(y))
