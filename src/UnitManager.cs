@@ -1328,9 +1328,9 @@ namespace EllaLor
                     continue;
                 }
                 Direction direction = Direction.none;
-                MapNode nodeVerse = unitThinker.unitMovement.mapNode;
-                int x = origin.x - nodeVerse.x;
-                int y = origin.y - nodeVerse.y;
+                MapNode unitMapNode = unitThinker.unitMovement.mapNode;
+                int x = origin.x - unitMapNode.x;
+                int y = origin.y - unitMapNode.y;
                 if (x < 0)
                 {
                     if (Mathf.Abs(x) > Mathf.Abs(y))
