@@ -781,7 +781,7 @@ namespace EllaLor
             while (count > 0)
             {
                 count--;
-                int minute = (int)(count / 60);
+                int minute = count / 60;
                 int second = (count % 60);
                 pum.text_time.text = pum.text_time2.text = minute.ToString("00") + ":" + second.ToString("00");
                 yield return new WaitForSeconds(1f);
@@ -900,7 +900,7 @@ namespace EllaLor
             while (count > 0)
             {
                 count--;
-                int minute = (int)(count / 60);
+                int minute = count / 60;
                 int second = (count % 60);
                 pum.text_time.text = pum.text_time2.text = minute.ToString("00") + ":" + second.ToString("00");
                 yield return new WaitForSeconds(1f);
