@@ -1421,10 +1421,10 @@ namespace EllaLor
                                 if (uim.dockPanel.dockUnitDictionary.ContainsKey(uim.dockPanel.unitId))
                                 {
                                     // 선택된 유닛이 존재하면 도크에 표시된 정보를 갱신한다
-                                    string tmpUnitId = uim.dockPanel.unitId;
+                                    string selectedUnitId = uim.dockPanel.unitId;
                                     uim.dockPanel.unitId = string.Empty;
                                     pum.panel_control.button_gather.interactable = false;
-                                    uim.dockPanel.SelectDockListItem(uim.dockPanel.dockUnitDictionary[tmpUnitId]);
+                                    uim.dockPanel.SelectDockListItem(uim.dockPanel.dockUnitDictionary[selectedUnitId]);
                                 }
                                 else
                                 {
