@@ -1163,10 +1163,10 @@ namespace EllaLor
                                     int targetLevel = RepositoryManager.Instance.GetPlayerUnitMeta(data.unitId).level;
 
                                     UnitUpgrade unitUpgrade = RepositoryManager.Instance.GetUnitUpgrade(data.unitType, targetLevel);
-                                    int healSpellAmount = target.unitHealth.startingLife;
+                                    int targetStartingLife = target.unitHealth.startingLife;
                                     int targetLife = target.unitHealth.life;
 
-                                    if ((targetLife) < (healSpellAmount / 2) && (currentSp >= healSpellCost))
+                                    if ((targetLife) < (targetStartingLife / 2) && (currentSp >= healSpellCost))
                                     {
                                         useHealSpell = um.UseHealSpell(unitData, unitItems[UnitEquipment.weaponSlotIndex], target);
 
@@ -1209,7 +1209,7 @@ namespace EllaLor
                         int unitLevel = RepositoryManager.Instance.GetPlayerUnitMeta(unitData.unitId).level;
 
                         UnitUpgrade unitUpgrade = RepositoryManager.Instance.GetUnitUpgrade(unitData.unitType, unitLevel);
-                        int potionSpellAmount = unit.unitHealth.startingLife;
+                        int unitStartingLife = unit.unitHealth.startingLife;
                         int unitLife = unit.unitHealth.life;
 
                         int skillLv = unitLevel;
@@ -1217,7 +1217,7 @@ namespace EllaLor
 
                         PlayDockListItemWrapper wrapper = pum.dockPanel.dockUnitWrapperDictionary[casterUnitId];
 
-                        if (!unit.unitHealth.isPotioning && unitLife < potionSpellAmount / 2 && currentSp >= potionSpellCost && wrapper.isCoolReady)
+                        if (!unit.unitHealth.isPotioning && unitLife < unitStartingLife / 2 && currentSp >= potionSpellCost && wrapper.isCoolReady)
                         {
                             usePotionSpell = um.UsePotionSpell(unitData);
 
