@@ -1212,8 +1212,7 @@ namespace EllaLor
                         int unitStartingLife = unit.unitHealth.startingLife;
                         int unitLife = unit.unitHealth.life;
 
-                        int skillLv = unitLevel;
-                        int potionSpellCost = (int)(potionSpellData.sp + (potionSpellData.sp * ((skillLv - 1) / 30)));
+                        int potionSpellCost = (int)(potionSpellData.sp + (potionSpellData.sp * ((unitLevel - 1) / 30)));
 
                         PlayDockListItemWrapper wrapper = pum.dockPanel.dockUnitWrapperDictionary[casterUnitId];
 
