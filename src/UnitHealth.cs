@@ -580,14 +580,14 @@ namespace EllaLor
 
             Vector3 deltapositionXZ_prev = new Vector3(targetPosition.x - startPosition.position.x, 0, targetPosition.z - startPosition.position.z);
 
-            float templateVelocity = Mathf.Sqrt(-2 * arrowAltitude / deltaGravity) + Mathf.Sqrt(2 * (delatyPosition_y - arrowAltitude) / deltaGravity);
+            float timeToTarget = Mathf.Sqrt(-2 * arrowAltitude / deltaGravity) + Mathf.Sqrt(2 * (delatyPosition_y - arrowAltitude) / deltaGravity);
 
             Vector3 tempVelocityY = Vector3.up * Mathf.Sqrt(-2 * deltaGravity * arrowAltitude);
-            Vector3 tempVelocityXZ = deltapositionXZ_prev / templateVelocity;
+            Vector3 tempVelocityXZ = deltapositionXZ_prev / timeToTarget;
 
             Vector3 v0 = tempVelocityXZ + tempVelocityY * -Mathf.Sign(deltaGravity);
 
-            return new LaunchData(v0, templateVelocity);
+            return new LaunchData(v0, timeToTarget);
         }
 
         private UnitThinker GetClosestEnemyInMissileRange()
