@@ -1111,10 +1111,10 @@ namespace EllaLor
             }
             else
             {
-                int halfLife = (int)(startingLife * 0.2f);
+                int lowLife = (int)(startingLife * 0.2f);
 
-                if (previousLife > halfLife &&
-                    currentLife <= halfLife)
+                if (previousLife > lowLife &&
+                    currentLife <= lowLife)
                 {
                     if (unitThinker.myCamp == Camp.camp_a)
                     {
