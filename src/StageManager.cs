@@ -506,11 +506,11 @@ namespace EllaLor {
         }
 
         RoomComponent MakeRoom(RoomModel roomData) {
-            RoomComponent rbttRoom = Instantiate(roomPrefab) as RoomComponent;
-            rbttRoom.Init(roomData);
-            rbttRoom.GetComponent<Transform>().SetParent(roomContainer);
-            rbttRoom.name = "room_" + roomData.roomId.ToString();
-            return rbttRoom;
+            RoomComponent roomComponent = Instantiate(roomPrefab) as RoomComponent;
+            roomComponent.Init(roomData);
+            roomComponent.GetComponent<Transform>().SetParent(roomContainer);
+            roomComponent.name = "room_" + roomData.roomId.ToString();
+            return roomComponent;
         }
 
         #endregion
