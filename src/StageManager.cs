@@ -506,7 +506,7 @@ namespace EllaLor {
         }
 
         RoomComponent MakeRoom(RoomModel roomData) {
-            RoomComponent roomComponent = Instantiate(roomPrefab) as RoomComponent;
+            RoomComponent roomComponent = Instantiate(roomPrefab);
             roomComponent.Init(roomData);
             roomComponent.GetComponent<Transform>().SetParent(roomContainer);
             roomComponent.name = "room_" + roomData.roomId.ToString();
