@@ -391,7 +391,7 @@ namespace EllaLor
             {
                 for (int xi = 0; xi < roomData.w; xi++)
                 {
-                    GameObject blockPrefab = PrefabManager.Instance.GetBlockPrefab(stageData.theme, roomData.metaNode[xi, yi].terrainType) as GameObject;
+                    GameObject blockPrefab = PrefabManager.Instance.GetBlockPrefab(stageData.theme, roomData.metaNode[xi, yi].terrainType);
                     GameObject blockObj = ObjectPool.Spawn(blockPrefab);
                     BlockComponent blockCom = blockObj.GetComponent<BlockComponent>();
                     blockCom.transform.SetParent(blockContainer);
