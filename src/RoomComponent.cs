@@ -1149,13 +1149,13 @@ namespace EllaLor
         /// </summary>
         public void DestroyChildGameObject(Transform parent)
         {
-            List<GameObject> tempGameObject = new List<GameObject>();
+            List<GameObject> children = new List<GameObject>();
             foreach (Transform child in parent)
             {
-                tempGameObject.Add(child.gameObject);
+                children.Add(child.gameObject);
             }
 
-            tempGameObject.ForEach((GameObject child) => {
+            children.ForEach((GameObject child) => {
                 UnityEngine.Object.Destroy(child);
             });
         }
