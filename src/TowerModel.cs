@@ -187,7 +187,7 @@ namespace EllaLor
 
         public string GetSpawnTowerId()
         {
-            int maxDomainTowerRandomValue = prng.Next(0, maxSpawnTowerRange);
+            int maxSpawnTowerRandomValue = prng.Next(0, maxSpawnTowerRange);
 
 
             if (spawnTowerSetRecords == null || spawnTowerSetRecords.Count == 0)
@@ -200,7 +200,7 @@ namespace EllaLor
 
             for (int i = 0; i < spawnTowerSetRecords.Count; i++)
             {
-                if (spawnTowerSetRecords[i].startValue <= maxDomainTowerRandomValue && maxDomainTowerRandomValue < spawnTowerSetRecords[i].endValue)
+                if (spawnTowerSetRecords[i].startValue <= maxSpawnTowerRandomValue && maxSpawnTowerRandomValue < spawnTowerSetRecords[i].endValue)
                 {
 
                     return spawnTowerSetRecords[i].towerId;
@@ -208,7 +208,7 @@ namespace EllaLor
                 }
             }
 
-            Debug.Log("random number(" + maxDomainTowerRandomValue + ") is out of maxSpawnTowerRange(" + maxSpawnTowerRange + ")");
+            Debug.Log("random number(" + maxSpawnTowerRandomValue + ") is out of maxSpawnTowerRange(" + maxSpawnTowerRange + ")");
             return "tower_coffin";
         }
 
