@@ -43,7 +43,7 @@ namespace EllaLor
             // unique value
             int stageId,
 
-            List<int> roomSetId,
+            List<int> roomSetIds,
             int thingSetId,
             int unitSetId,
             int boss,
@@ -72,7 +72,7 @@ namespace EllaLor
         {
             this.stageId = stageId;
 
-            this.roomSetIds = roomSetId;
+            this.roomSetIds = roomSetIds;
             this.thingSetId = thingSetId;
             this.unitSetId = unitSetId;
             this.boss = boss;
