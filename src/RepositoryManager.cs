@@ -494,22 +494,22 @@ namespace EllaLor
 
             // objects of the object groups: a tile object (gid: MapObjectType) covering width x height pixels above its y
             HashSet<MapNode> coveredMapNodes = new HashSet<MapNode>();
-            foreach (JObject obj in objects)
+            foreach (JObject mapObject in objects)
             {
-                MapObjectType objectType = (MapObjectType)(int)obj["gid"];
+                MapObjectType objectType = (MapObjectType)(int)mapObject["gid"];
                 JObject properties = new JObject();
-                if (obj["properties"] != null)
+                if (mapObject["properties"] != null)
                 {
-                    foreach (JObject property in obj["properties"])
+                    foreach (JObject property in mapObject["properties"])
                     {
                         properties[(string)property["name"]] = property["value"];
                     }
                 }
 
-                int left = (int)((float)obj["x"] / tileWidth);
-                int right = (int)(((float)obj["x"] + (float)obj["width"]) / tileWidth);
-                int top = (int)(((float)obj["y"] - (float)obj["height"]) / tileHeight);
-                int bottom = (int)((float)obj["y"] / tileHeight);
+                int left = (int)((float)mapObject["x"] / tileWidth);
+                int right = (int)(((float)mapObject["x"] + (float)mapObject["width"]) / tileWidth);
+                int top = (int)(((float)mapObject["y"] - (float)mapObject["height"]) / tileHeight);
+                int bottom = (int)((float)mapObject["y"] / tileHeight);
                 for (int y = top; y < bottom; y++)
                 {
                     for (int x = left; x < right; x++)
@@ -517,7 +517,7 @@ namespace EllaLor
                         ObjectProperty op = new ObjectProperty();
                         op.direction = Direction.down;
                         JsonConvert.PopulateObject(properties.ToString(), op);
-                        PutObject(stageData, roomData, objectType, new MapNode(x, y), op, properties, (string)obj["name"]);
+                        PutObject(stageData, roomData, objectType, new MapNode(x, y), op, properties, (string)mapObject["name"]);
                         coveredMapNodes.Add(new MapNode(x, y));
                     }
                 }
