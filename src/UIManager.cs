@@ -145,19 +145,19 @@ namespace EllaLor
             {
                 for (int j = 0; j < roomData.w; j++)
                 {
-                    if (roomData.metaNode[j, i].terrainType == 68)
+                    if (roomData.metaNode[j, i].terrainType == (int)MapTerrainType.grass)
                     {
                         texture_terrainmap.SetPixel((roomData.x + j) - (xMin - 1), (roomData.y - i) - (yMin - 1) + roomData.h - 1, grassColor);
                     }
-                    else if (roomData.metaNode[j, i].terrainType == 69 || roomData.metaNode[j, i].terrainType == 73)
+                    else if (roomData.metaNode[j, i].terrainType == (int)MapTerrainType.dirt || roomData.metaNode[j, i].terrainType == (int)MapTerrainType.rock)
                     {
                         texture_terrainmap.SetPixel((roomData.x + j) - (xMin - 1), (roomData.y - i) - (yMin - 1) + roomData.h - 1, dustColor);
                     }
-                    else if (roomData.metaNode[j, i].terrainType == 70)
+                    else if (roomData.metaNode[j, i].terrainType == (int)MapTerrainType.wall)
                     {
                         texture_terrainmap.SetPixel((roomData.x + j) - (xMin - 1), (roomData.y - i) - (yMin - 1) + roomData.h - 1, soilColor);
                     }
-                    else if (roomData.metaNode[j, i].terrainType == 71 || roomData.metaNode[j, i].terrainType == 72)
+                    else if (roomData.metaNode[j, i].terrainType == (int)MapTerrainType.brick || roomData.metaNode[j, i].terrainType == (int)MapTerrainType.pebble)
                     {
                         texture_terrainmap.SetPixel((roomData.x + j) - (xMin - 1), (roomData.y - i) - (yMin - 1) + roomData.h - 1, gravelColor);
                     }
