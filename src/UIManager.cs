@@ -296,27 +296,27 @@ namespace EllaLor
                     continue;
                 }
 
-                Color tempColor = Color.white;
+                Color campColor = Color.white;
                 if (op.camp != null && !op.camp.Equals(string.Empty))
                 {
                     if ((Camp)System.Enum.Parse(typeof(Camp), op.camp) == Camp.camp_a)
                     {
-                        tempColor = unitColor;
+                        campColor = unitColor;
                     }
                     else if ((Camp)System.Enum.Parse(typeof(Camp), op.camp) == Camp.camp_b)
                     {
-                        tempColor = potionColor;
+                        campColor = potionColor;
                     }   
                     else if ((Camp)System.Enum.Parse(typeof(Camp), op.camp) == Camp.camp_c)
                     {
-                        tempColor = potionColor;
+                        campColor = potionColor;
                     }   
                 }
                 else
                 {
-                    tempColor = RepositoryManager.Instance.GetColor("camp_c", 1f);
+                    campColor = RepositoryManager.Instance.GetColor("camp_c", 1f);
                 }
-                texture_objectmap.SetPixel((roomData.x + node.x) - (xMin - 1), (roomData.y - node.y) - (yMin - 1) + roomData.h - 1, tempColor);
+                texture_objectmap.SetPixel((roomData.x + node.x) - (xMin - 1), (roomData.y - node.y) - (yMin - 1) + roomData.h - 1, campColor);
             }
 
             texture_objectmap.wrapMode = TextureWrapMode.Clamp;
@@ -340,9 +340,9 @@ namespace EllaLor
         {
             ClearUnitPreview();
 
-            GameObject adventurerUnitPrefab = ObjectPool.Spawn(PrefabManager.Instance.GetUnitPrefab(unitData, isPlayer: true));
+            GameObject previewUnit = ObjectPool.Spawn(PrefabManager.Instance.GetUnitPrefab(unitData, isPlayer: true));
 
-            Transform rootTransform = adventurerUnitPrefab.GetComponent<Transform>();
+            Transform rootTransform = previewUnit.GetComponent<Transform>();
             rootTransform.SetParent(container_unitpreview);
             rootTransform.localPosition = Vector3.zero;
             rootTransform.localRotation = Quaternion.identity;
@@ -389,9 +389,9 @@ namespace EllaLor
                 unitData = RepositoryManager.Instance.GetStageUnit(unitShopItemData.referenceId);
             }
 
-            GameObject adventurerUnitPrefab = ObjectPool.Spawn(PrefabManager.Instance.GetUnitPrefab(unitData, isPlayer: false));
+            GameObject previewUnit = ObjectPool.Spawn(PrefabManager.Instance.GetUnitPrefab(unitData, isPlayer: false));
 
-            Transform rootTransform = adventurerUnitPrefab.GetComponent<Transform>();
+            Transform rootTransform = previewUnit.GetComponent<Transform>();
             rootTransform.SetParent(container_unitpreview);
             rootTransform.localPosition = Vector3.zero;
             rootTransform.localRotation = Quaternion.identity;
