@@ -372,7 +372,7 @@ namespace EllaLor
                 unitData.unitId = unitShopItemData.shopItemId;
                 unitData.unitType = unitShopItemData.unitType;
                 unitData.unitGrade = unitShopItemData.unitGrade;
-                HumanUnitStyle newhumanUnitStyle = new HumanUnitStyle(
+                unitStyle = new HumanUnitStyle(
                     unitShopItemData.shopItemId,
                     unitShopItemData.hairColor,
                     unitShopItemData.skinColor,
@@ -381,7 +381,6 @@ namespace EllaLor
                     unitShopItemData.mustacheStyle,
                     unitShopItemData.clothStyle
                 );
-                unitStyle = newhumanUnitStyle;
             }
             else
             {
