@@ -474,8 +474,7 @@ namespace EllaLor
 
 		private Coroutine MakeLobbyUnitMessage(UnitThinker unitThinker)
 		{
-			IEnumerator moveUnit = LobbyUnitMessage(unitThinker);
-			return StartCoroutine(moveUnit);
+			return StartCoroutine(LobbyUnitMessage(unitThinker));
 		}
 
 		private IEnumerator LobbyUnitMessage(UnitThinker unitThinker)
