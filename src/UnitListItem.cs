@@ -145,10 +145,10 @@ namespace EllaLor{
 
             string weaponTypeString = "fist";
             if(baseItems[UnitEquipment.weaponSlotIndex] != null){
-                WeaponModel weaponModel = (WeaponModel)(object)RepositoryManager.Instance.GetItemData(baseItems[UnitEquipment.weaponSlotIndex].itemId);
+                WeaponModel weaponModel = (WeaponModel)RepositoryManager.Instance.GetItemData(baseItems[UnitEquipment.weaponSlotIndex].itemId);
                 weaponTypeString = weaponModel.weaponType.ToString();
             }else if(baseItems[UnitEquipment.toolSlotIndex] != null){
-                ToolModel toolModel = (ToolModel)(object)RepositoryManager.Instance.GetItemData(baseItems[UnitEquipment.toolSlotIndex].itemId);
+                ToolModel toolModel = (ToolModel)RepositoryManager.Instance.GetItemData(baseItems[UnitEquipment.toolSlotIndex].itemId);
                 weaponTypeString = toolModel.toolType.ToString();
             }
             image_weapon.sprite = SpriteManager.Instance.GetSprite("itemmask_" + weaponTypeString);
