@@ -37,7 +37,7 @@ namespace UnityEngine
         }
 
         // Script classes (the game's and the stand-in's own MonoBehaviours): the walk stops at the base classes.
-        static bool IsGameType(Type k)
+        static bool IsScriptType(Type k)
         {
             return k != null && k != typeof(MonoBehaviour) && k != typeof(Behaviour) && k != typeof(Component)
                 && k != typeof(ScriptableObject) && k != typeof(Object) && k != typeof(object);
@@ -45,7 +45,7 @@ namespace UnityEngine
 
         internal static MethodInfo Find(Type t, string name, params Type[] parameters)
         {
-            for (Type k = t; IsGameType(k); k = k.BaseType)
+            for (Type k = t; IsScriptType(k); k = k.BaseType)
             {
                 MethodInfo m = k.GetMethod(name, Declared, null, parameters, null);
                 if (m != null) return m;
@@ -60,7 +60,7 @@ namespace UnityEngine
             MethodInfo[] found;
             if (s_Named.TryGetValue(key, out found)) return found;
             List<MethodInfo> list = new List<MethodInfo>();
-            for (Type k = t; IsGameType(k); k = k.BaseType)
+            for (Type k = t; IsScriptType(k); k = k.BaseType)
             {
                 foreach (MethodInfo m in k.GetMethods(Declared))
                 {
