@@ -462,7 +462,7 @@ namespace EllaLor
                     {
                         WaterComponent waterComponent = thingComponent.GetComponent<WaterComponent>();
 
-                        int scale = 0;
+                        int animationType = 0;
                         int numWater = 0;
                         //
                         bool hasUpWater = HasWater(mapNode + new MapNode(0, -1));
@@ -493,7 +493,7 @@ namespace EllaLor
 
                         if (numWater == 0)
                         {
-                            scale = 1;
+                            animationType = 1;
                         }
                         else if (numWater == 1)
                         {
@@ -509,7 +509,7 @@ namespace EllaLor
                             {
                                 waterDirection = Direction.left;
                             }
-                            scale = 2;
+                            animationType = 2;
                         }
                         else if (numWater == 2)
                         {
@@ -519,7 +519,7 @@ namespace EllaLor
                                 {
                                     waterDirection = Direction.right;
                                 }
-                                scale = 3;
+                                animationType = 3;
                             }
                             else
                             {
@@ -535,7 +535,7 @@ namespace EllaLor
                                 {
                                     waterDirection = Direction.left;
                                 }
-                                scale = 4;
+                                animationType = 4;
                             }
                         }
                         else if (numWater == 3)
@@ -552,16 +552,16 @@ namespace EllaLor
                             {
                                 waterDirection = Direction.left;
                             }
-                            scale = 5;
+                            animationType = 5;
                         }
                         else if (numWater == 4)
                         {
-                            scale = 6;
+                            animationType = 6;
                         }
                         objProp.direction = waterDirection;
 
                         //  choose water sprite by pattern
-                        waterComponent.InitWater(roomData, mapNode, objProp, scale);
+                        waterComponent.InitWater(roomData, mapNode, objProp, animationType);
                     }
                     else if (objectType == ThingType.moob)
                     {
